@@ -1,0 +1,13 @@
+namespace Lormerio
+{
+    /// <summary>
+    /// Holds no state, and its constructor does nothing.
+    /// </summary>
+    class Runtime
+    {
+        public Runtime()
+        {
+            
+        }
+    }
+}

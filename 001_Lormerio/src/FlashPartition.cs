@@ -9,7 +9,7 @@ namespace Lormerio
 			
 			public FlashPartition(int partition, string localpath)
 			{
-				m_entry=partition;
+				m_entry=(ushort)partition;
 				if(localpath!=null && localpath.Length>0)
 				{
 					System.IO.FileStream fs=System.IO.File.OpenRead(localpath);
@@ -22,7 +22,7 @@ namespace Lormerio
 			public FlashPartition(int partition, byte[] data)
 			{
 			
-				m_entry=partition;
+				m_entry=(ushort)partition;
 				m_data=data;
 			}
 

@@ -31,6 +31,11 @@ namespace Lormerio.Platforms
 
 		internal bool m_modified;
 		internal Exception m_exception;
+
+		internal int m_pingCount;
+		internal bool m_collectionModified;
+		internal System.Collections.ArrayList m_compPropList = new System.Collections.ArrayList();
+		internal bool m_canAssign = true;
 		#endregion
 
 		#region Protected Fields
@@ -197,9 +202,57 @@ namespace Lormerio.Platforms
 		]
 		public virtual IPAddress Address
 		{
-		   // Read-only at this level; the Address setter is left to subclasses if they provide
-		   // one.
 		   get { return m_ipAddress; }
+		   set { m_ipAddress = value; }
+		}
+
+		/// <summary>
+		/// The address the device is set to use; it reads as Address until it is set.
+		/// </summary>
+		[Browsable(false)]
+		public IPAddress IPAddress
+		{
+			get { return m_ipAddressCurrent ?? Address; }
+			set { m_ipAddressCurrent = value; }
+		}
+
+		[Browsable(false)]
+		public virtual bool DynamicIP
+		{
+			get { return false; }
+		}
+
+		[Browsable(false)]
+		public bool CanAssign
+		{
+			get { return m_canAssign; }
+			set { m_canAssign = value; }
+		}
+
+		[Browsable(false)]
+		public virtual bool CanUpgrade
+		{
+			get { return false; }
+		}
+
+		/// <summary>The device's telnet port; 0 when it has none.</summary>
+		[Browsable(false)]
+		public virtual int TelnetPort
+		{
+			get { return 0; }
+		}
+
+		/// <summary>The device's web server port; 0 when it has none.</summary>
+		[Browsable(false)]
+		public virtual int WebPort
+		{
+			get { return 0; }
+		}
+
+		/// <summary>Asks the device to restart.</summary>
+		public void SendResetCommand()
+		{
+			m_finder.CreateSocket(DeviceFinder.Port).SendTo(new byte[] { 0, 0, 0, 0xF4 }, new IPEndPoint(Address, DeviceFinder.Port));
 		}
 
 		[
@@ -252,6 +305,10 @@ namespace Lormerio.Platforms
 		#region Installation
 		public void Install(Installation installation)
 		{
+			foreach (InstallationItem item in installation.Items)
+			{
+				item.CreateTask(this).Run();
+			}
 		}
 		#endregion
 

@@ -139,8 +139,11 @@ namespace Lormerio.Platforms
 			// Stopping the thread before clearing keeps it from dequeuing while the queue is
 			// emptied; re-enabling starts a fresh thread.
 			this.Enabled = false;
+			int count = m_queue.Count + m_delay.Count + (current != null ? 1 : 0);
 			m_queue.Clear();
+			m_delay.Clear();
 			this.Enabled = true;
+			Cancel?.Invoke(this, new CancelEventArgs(count + " task(s) were cancelled."));
 		}
 
 		#endregion
@@ -320,6 +323,15 @@ namespace Lormerio.Platforms
 
 		#endregion
 
+		#region Cancel
+
+		/// <summary>
+		/// The Cancel event occurs when CancelAllTasks has cancelled the tasks.
+		/// </summary>
+		public event CancelEventHandler Cancel;
+
+		#endregion
+
 		#endregion
 
 		#region Properties
@@ -344,6 +356,14 @@ namespace Lormerio.Platforms
 		}
 
         #endregion
+
+		/// <summary>
+		/// True while the service thread runs a task.
+		/// </summary>
+		public bool CurrentTaskRunning
+		{
+			get { return m_currentTask != null; }
+		}
 
 		#region State
 
@@ -486,7 +506,7 @@ namespace Lormerio.Platforms
 		/// </param>
 		protected void OnExternalProgress(object obj, ProgressEventArgs args)
 		{
-			OnProgress(obj, args);
+			OnProgress?.Invoke(obj, args);
 		}
 
 		#endregion
@@ -843,10 +863,12 @@ namespace Lormerio.Platforms
 		/// Constructor
 		/// </summary>
 		/// <param name="finder">DeviceFinder object.</param>
+		/// <param name="addNew">Whether devices not yet listed are added to the list.</param>
 		/// This methods constructs the TaskSearch object.
-		public TaskSearch( DeviceFinder finder )
+		public TaskSearch( DeviceFinder finder, bool addNew )
 		{
 			m_finder   = finder;
+			m_addNew   = addNew;
 		}
 
 		#endregion
@@ -901,12 +923,21 @@ namespace Lormerio.Platforms
 			get{ return m_objects; }
 		}
 
+		/// <summary>
+		/// Gets whether devices not yet listed are added to the list.
+		/// </summary>
+		public bool AddNew
+		{
+			get{ return m_addNew; }
+		}
+
 		#endregion
 
 		#region Members
 
 		DeviceFinder m_finder;
 		Device[]  m_objects;
+		bool      m_addNew;
 		#endregion
     }
 
@@ -1334,12 +1365,16 @@ namespace Lormerio.Platforms
 		/// <param name="serialPort">The number of the serial port used to recover the device.</param>
 		/// <param name="storageType">The storage type to be recovered.</param>
 		/// <param name="romFile">The filename to the ROM file containing the recover image.</param>
+		/// <param name="baudRate">The baud rate of the device's boot loader.</param>
+		/// <param name="model">The model being recovered.</param>
 		/// This method constructs the TaskRecover object.
-		public TaskRecover(int serialPort, StorageType storageType, string romFile)
+		public TaskRecover(int serialPort, StorageType storageType, string romFile, BaudRate baudRate, string model)
 		{
 			m_port = serialPort;
 			m_romFile = romFile;
 			m_storageType = storageType;
+			m_baudRate = baudRate;
+			m_model = model;
 		}
 
 		#endregion
@@ -1352,7 +1387,7 @@ namespace Lormerio.Platforms
 		/// <returns></returns>
 		public override string ToString()
 		{
-			return "Recovering Firmware";
+			return "Recovering Firmware (" + m_model + ")";
 		}
 
 		/// <summary>
@@ -1374,7 +1409,7 @@ namespace Lormerio.Platforms
 			converter.Copy(memoryStream, romStream);
 
 			SerialStream ser = new SerialStream(m_port);
-			ser.BaudRate = BaudRate._115200;
+			ser.BaudRate = m_baudRate;
 
 			try
 			{
@@ -1551,6 +1586,8 @@ namespace Lormerio.Platforms
 		int         m_port;
 		string      m_romFile;
 		StorageType m_storageType;
+		BaudRate    m_baudRate;
+		string      m_model;
 
 		#endregion
 	}
@@ -1817,4 +1854,43 @@ namespace Lormerio.Platforms
     }
 
     #endregion
+}
+
+namespace Lormerio.Platforms
+{
+	// Tasks of the Gordian upgrade and ping sequences that the program's completion handler
+	// recognises; nothing in this version creates them.
+	public class TaskSetGordianAuthenticate : TaskSetConfig
+	{
+		public TaskSetGordianAuthenticate(Device device, TaskManager manager) : base(device, manager) { }
+	}
+
+	public class TaskSetGordianWaitForReboot : TaskSetConfig
+	{
+		public TaskSetGordianWaitForReboot(Device device, TaskManager manager) : base(device, manager) { }
+	}
+
+	public class TaskSetGordianUpgradeFirmware : TaskSetConfig
+	{
+		public TaskSetGordianUpgradeFirmware(Device device, TaskManager manager) : base(device, manager) { }
+	}
+
+	public class TaskSetGordianWaitForNewBoot : TaskSetConfig
+	{
+		public TaskSetGordianWaitForNewBoot(Device device, TaskManager manager) : base(device, manager) { }
+	}
+
+	public class TaskAssignGordian : TaskAssign
+	{
+		public TaskAssignGordian(DeviceFinder finder, string hardwareAddress, System.Net.IPAddress ipAddress)
+			: base(finder, hardwareAddress, ipAddress) { }
+	}
+
+	public class TaskPrePing : Task
+	{
+	}
+
+	public class TaskPing : Task
+	{
+	}
 }

@@ -47,6 +47,22 @@ namespace Lormerio.Platforms
 		/// Unreachable
 		/// </summary>
 		Unreachable,
+		/// <summary>
+		/// Not found again by the latest search
+		/// </summary>
+		NotFound,
+		/// <summary>
+		/// Off the interface's subnet
+		/// </summary>
+		IPConflict,
+		/// <summary>
+		/// Processing
+		/// </summary>
+		Processing,
+		/// <summary>
+		/// Bad Address
+		/// </summary>
+		BadAddress,
 	}
 	/// <summary>
 	/// ProgressEventHandler

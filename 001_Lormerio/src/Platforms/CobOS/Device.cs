@@ -11,7 +11,6 @@ using System.Threading;
 using System.Windows.Forms;
 
 using Lormerio.Net;
-using Lormerio.Utilities;
 
 #endregion
 
@@ -354,6 +353,24 @@ namespace Lormerio.Platforms.CobOS
 			{
 				return m_ipAddress;
 			}
+		}
+
+		[Browsable(false)]
+		public override bool CanUpgrade
+		{
+			get { return true; }
+		}
+
+		[Browsable(false)]
+		public override int TelnetPort
+		{
+			get { return 9999; }
+		}
+
+		[Browsable(false)]
+		public override int WebPort
+		{
+			get { return 80; }
 		}
 
 		[

@@ -342,6 +342,130 @@ namespace Lormerio.Platforms.CobOS
 			}
 		}
 
+		/// <summary>
+		/// Reads this port's block as SaveConfiguration writes it. Settings that the block does not
+		/// hold in the chosen mode (the acceptance with a host list, the response under modem
+		/// emulation) keep their values.
+		/// </summary>
+		internal void LoadConfiguration(
+			Stream stream)
+		{
+			BinaryReader br = new BinaryReader(stream);
+
+			Byte byte0 = br.ReadByte();
+			m_serialProtocol = (byte0 & 3) == 1 ? SerialProtocol.RS422 : (byte0 & 3) == 2 ? SerialProtocol.RS485 : SerialProtocol.RS232;
+			m_dataBits = ((byte0 >> 2) & 3) == 2 ? DataBits._7 : DataBits._8;
+			m_parity = ((byte0 >> 4) & 3) == 1 ? Parity.Odd : ((byte0 >> 4) & 3) == 3 ? Parity.Even : Parity.None;
+			m_stopBits = ((byte0 >> 6) & 3) == 3 ? StopBits._2 : StopBits._1;
+
+			BaudRate[] baudRates = { BaudRate._38400, BaudRate._19200, BaudRate._9600, BaudRate._4800, BaudRate._2400,
+				BaudRate._1200, BaudRate._600, BaudRate._300, BaudRate._115200, BaudRate._57600, BaudRate._230400 };
+			Byte byte1 = br.ReadByte();
+			m_baudRate = byte1 < baudRates.Length ? baudRates[byte1] : BaudRate._38400;
+
+			switch (br.ReadByte())
+			{
+				case 1: m_flowControl = FlowControl.XonXoff; break;
+				case 2: m_flowControl = FlowControl.CtsRts; break;
+				case 5: m_flowControl = FlowControl.XonXoffPassCharactersToHost; break;
+				default: m_flowControl = FlowControl.None; break;
+			}
+
+			m_reserved19 = br.ReadByte();
+			m_localPort = br.ReadUInt16();
+			m_remotePort = br.ReadUInt16();
+			m_remoteIPAddress = new IPAddress(br.ReadUInt32());
+
+			Byte byte20 = br.ReadByte();
+			m_datagramMode = (byte20 & (1 << 3)) != 0;
+			m_useHostlist = !m_datagramMode && (byte20 & (1 << 5)) != 0;
+			if (m_useHostlist == false)
+			{
+				switch (byte20 >> 6)
+				{
+					case 3: m_connectionAcceptance = ConnectionAcceptance.Yes; break;
+					case 1: m_connectionAcceptance = ConnectionAcceptance.WithActiveDTR; break;
+					default: m_connectionAcceptance = ConnectionAcceptance.No; break;
+				}
+			}
+			if (m_datagramMode == false)
+			{
+				bool bit4 = (byte20 & (1 << 4)) != 0;
+				switch (byte20 & 7)
+				{
+					case 6:
+						m_modemMode = bit4 ? ModemEmulationMode.FullVerbose : ModemEmulationMode.WithoutEcho;
+						break;
+					case 7:
+						m_modemMode = ModemEmulationMode.CharacterResponse;
+						break;
+					default:
+						m_modemMode = ModemEmulationMode.None;
+						ConnectionStartup[] startups = { ConnectionStartup.None, ConnectionStartup.WithAnyCharacter,
+							ConnectionStartup.WithActiveDTR, ConnectionStartup.WithCarriageReturn,
+							ConnectionStartup.ManualConnection, ConnectionStartup.AutoStart };
+						m_connectionStartup = startups[byte20 & 7];
+						break;
+				}
+				if (m_useHostlist == false && (m_modemMode == ModemEmulationMode.None || m_modemMode == ModemEmulationMode.WithoutEcho))
+					m_connectionResponse = bit4 ? ConnectionResponse.CharacterResponse : ConnectionResponse.None;
+			}
+
+			Byte byte21 = br.ReadByte();
+			if (m_datagramMode == true)
+			{
+				m_datagramType = byte21;
+			}
+			else
+			{
+				m_connectionLED = (byte21 & (1 << 0)) != 0 ? ConnectionLED.Off : ConnectionLED.Blink;
+				m_disableHardDisconnect = (byte21 & (1 << 3)) != 0;
+				m_passwordRequired = (byte21 & (1 << 4)) != 0;
+				m_disconnectWithEOT = (byte21 & (1 << 5)) != 0;
+				m_telnetMode = (byte21 & (1 << 6)) != 0;
+				m_disconnectWithDTRDrop = (byte21 & (1 << 7)) != 0;
+			}
+
+			int minutes = br.ReadByte();
+			m_inactivityTimeout = new TimeSpan(0, minutes, br.ReadByte());
+
+			m_sendChar01 = br.ReadByte();
+			m_sendChar02 = br.ReadByte();
+
+			Byte byte24 = br.ReadByte();
+			m_flushInput.m_active = (byte24 & (1 << 4)) != 0;
+			m_flushInput.m_passive = (byte24 & (1 << 5)) != 0;
+			m_flushInput.m_disconnect = (byte24 & (1 << 6)) != 0;
+			m_flushOutput.m_active = (byte24 & (1 << 0)) != 0;
+			m_flushOutput.m_passive = (byte24 & (1 << 1)) != 0;
+			m_flushOutput.m_disconnect = (byte24 & (1 << 2)) != 0;
+			m_enablePacking = (byte24 & (1 << 7)) != 0;
+
+			Byte byte25 = br.ReadByte();
+			PackingIdleTime[] idleTimes = { PackingIdleTime.ForceTransmit12ms, PackingIdleTime.ForceTransmit52ms,
+				PackingIdleTime.ForceTransmit250ms, PackingIdleTime.ForceTransmit5000ms };
+			m_packingIdleTime = idleTimes[byte25 & 3];
+			switch ((byte25 >> 2) & 3)
+			{
+				case 1: m_trailingCharacters = PackingTrailingCharacters.One; break;
+				case 2: m_trailingCharacters = PackingTrailingCharacters.Two; break;
+				default: m_trailingCharacters = PackingTrailingCharacters.None; break;
+			}
+			m_twobytesequence = (byte25 & (1 << 4)) != 0;
+			m_sendImmediateAfterSendchars = (byte25 & (1 << 5)) != 0;
+
+			m_reserved36_47 = br.ReadBytes(12);
+
+			if (m_telnetMode)
+			{
+				m_terminalType = m_device.ReadString(stream, 16);
+			}
+			else
+			{
+				m_portPassword = m_device.ReadString(stream, 16);
+			}
+		}
+
 		#region ISerialSettings Members
 
 		/// <summary>

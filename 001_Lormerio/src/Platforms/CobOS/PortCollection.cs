@@ -8,7 +8,6 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms.Design;
 
 using Lormerio.Net;
-using Lormerio.Utilities;
 using Lormerio.Platforms.CobOS;
 using Lormerio.Platforms.CobOS.XPort;
 

@@ -10,7 +10,7 @@ namespace Lormerio.Platforms.CobOS.FileSystem
 	{
 		public string m_mimeType;
 		public string m_relativePath;
-		byte [] m_content;
+		internal byte [] m_content;
 		public ulong m_offset;
         internal Archive m_archive;
 
@@ -92,12 +92,62 @@ namespace Lormerio.Platforms.CobOS.FileSystem
 				return Capacity - used;
 			}
 		}
+		/// <summary>
+		/// Reads a COB archive: "CoB1", then per file a path length byte, a 16-bit size, a 32-bit
+		/// offset from the archive's start and the path; a zero byte ends the headers.
+		/// </summary>
 		public void Load(Stream stream)
 		{
+			BinaryReader reader = new BinaryReader(stream);
+			if (new string(reader.ReadChars(4)) != "CoB1")
+				throw new Exception("Not a COB archive.");
+			InnerList.Clear();
+
+			ArrayList headers = new ArrayList();
+			byte length;
+			while ((length = reader.ReadByte()) != 0)
+			{
+				ushort size = reader.ReadUInt16();
+				uint offset = reader.ReadUInt32();
+				headers.Add(new object[] { new string(reader.ReadChars(length)), size, offset });
+			}
+
+			byte[] archive = new byte[stream.Length];
+			stream.Position = 0;
+			stream.Read(archive, 0, archive.Length);
+			foreach (object[] header in headers)
+			{
+				byte[] content = new byte[(ushort)header[1]];
+				Array.Copy(archive, (uint)header[2], content, 0, content.Length);
+				File file = new File((string)header[0], content);
+				file.m_offset = (uint)header[2];
+				Add(file);
+			}
 		}
 
+		/// <summary>Writes the archive in the layout that Load reads.</summary>
 		public void Save(Stream stream)
 		{
+			BinaryWriter writer = new BinaryWriter(stream);
+			writer.Write("CoB1".ToCharArray());
+
+			uint offset = 5;
+			foreach (File file in InnerList)
+				offset += (uint)file.m_relativePath.Length + 7;
+			foreach (File file in InnerList)
+			{
+				writer.Write((byte)file.m_relativePath.Length);
+				writer.Write((ushort)file.m_content.Length);
+				writer.Write(offset);
+				writer.Write(file.m_relativePath.ToCharArray());
+				file.m_offset = offset;
+				offset += (uint)file.m_content.Length;
+			}
+			writer.Write((byte)0);
+
+			foreach (File file in InnerList)
+				writer.Write(file.m_content);
+			writer.Flush();
 		}
 	}
 

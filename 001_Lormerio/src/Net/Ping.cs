@@ -2,7 +2,7 @@ namespace Lormerio.Net
 {
 	public static class Ping
 	{
-		/// <summary>True when the host answers an ICMP echo within a second.</summary>
+		/// <summary>True when the host answers an ICMP echo within a second; false for a silent or unknown host.</summary>
 		public static bool IsHostReachable(string host)
 		{
 			try
@@ -13,6 +13,10 @@ namespace Lormerio.Net
 				}
 			}
 			catch (System.Net.NetworkInformation.PingException)
+			{
+				return false;
+			}
+			catch (System.Net.Sockets.SocketException)
 			{
 				return false;
 			}

@@ -196,6 +196,7 @@ namespace Lormerio.Platforms
 		[
 		TypeConverter(typeof(IPAddressTypeConverter)),
 		MergableProperty(false),
+		ReadOnly(true),
 		Category("Network"),
 		Description("The network IP address of the device."),
 		DefaultValue(0),

@@ -81,7 +81,7 @@ namespace Lormerio.Platforms
 			}
 
 			//Send the task to the user interface, so it can show this is coming as a new item 
-			Post(this, new TaskEventArgs(task));
+			Post?.Invoke(this, new TaskEventArgs(task));
 
 			//Clear the exceptions
 			if(task.Device != null)
@@ -130,6 +130,10 @@ namespace Lormerio.Platforms
 			// Copied to a local because the service thread sets m_currentTask to null when the
 			// task finishes.
 			Task current = m_currentTask;
+			int count = m_queue.Count + m_delay.Count + (current != null ? 1 : 0);
+			// Emptied first, so that nothing queued starts once the running task returns.
+			m_queue.Clear();
+			m_delay.Clear();
 			if(current != null)
 				current.Cancel();
 			// Busy-waits until the running task returns; Cancel only sets a flag, so a task that
@@ -139,9 +143,7 @@ namespace Lormerio.Platforms
 			// Stopping the thread before clearing keeps it from dequeuing while the queue is
 			// emptied; re-enabling starts a fresh thread.
 			this.Enabled = false;
-			int count = m_queue.Count + m_delay.Count + (current != null ? 1 : 0);
 			m_queue.Clear();
-			m_delay.Clear();
 			this.Enabled = true;
 			Cancel?.Invoke(this, new CancelEventArgs(count + " task(s) were cancelled."));
 		}

@@ -1403,8 +1403,8 @@ namespace DeviceInstaller
 		{	
 			string path = AppDomain.CurrentDomain.SetupInformation.ApplicationBase;
 			string p = path;
-			string[] directories = p.Split('\\');
-			// ApplicationBase ends with a backslash, so the last split element is empty and
+			string[] directories = p.Split('\\', '/');
+			// ApplicationBase ends with a separator, so the last split element is empty and
 			// Length-2 is the program's folder. For example, "C:\Tools\XTool\" gives "XTool".
 			string target = directories[directories.Length-2];
 
@@ -2838,25 +2838,25 @@ namespace DeviceInstaller
 			// gives port 3.
 			string strPortNumber = strPort.Substring(3);
 			int port = Int16.Parse(strPortNumber);
-			Lormerio.IO.BaudRate baud = Lormerio.IO.BaudRate.Baud115200;
-			StorageType storageType = StorageType.EEPROM;
+			Lormerio.IO.BaudRate baud = Lormerio.IO.BaudRate._115200;
+			StorageType storageType = StorageType.SerialFlash;
 			// Models 1 and 3 use 57600 baud, and the others 115200. Indexes 0 to 3 all select
 			// Flash; any other index keeps EEPROM.
 			switch (m_frmRecover.comboBoxModel.SelectedIndex)
 			{
 				case 0:
-					storageType = StorageType.Flash;
+					storageType = StorageType.ParallelFlash;
 					break;
 				case 1:
-					storageType = StorageType.Flash;
-					baud = Lormerio.IO.BaudRate.Baud57600;
+					storageType = StorageType.ParallelFlash;
+					baud = Lormerio.IO.BaudRate._57600;
 					break;
 				case 2:
-					storageType = StorageType.Flash;
+					storageType = StorageType.ParallelFlash;
 					break;
 				case 3:
-					storageType = StorageType.Flash;
-					baud = Lormerio.IO.BaudRate.Baud57600;
+					storageType = StorageType.ParallelFlash;
+					baud = Lormerio.IO.BaudRate._57600;
 					break;
 			}
 

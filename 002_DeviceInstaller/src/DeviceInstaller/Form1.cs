@@ -2734,7 +2734,7 @@ namespace DeviceInstaller
 				MessageBox.Show(this, "The firmware was successfully transferred to the device.", "Recovery Successful");
 			}
 				// Check for alternate assignment methods
-			else if (type.IsSubclassOf(typeof(TaskAssign)))
+			else if (typeof(TaskAssign).IsAssignableFrom(type))
 			{
 				TaskAssign assignment = (TaskAssign)(e.Task);
 				// This may no longer exist if the original settings were changed

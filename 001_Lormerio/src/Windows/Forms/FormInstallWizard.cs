@@ -1,6 +1,7 @@
 namespace Lormerio.Windows.Forms
 {
 	using System;
+	using System.ComponentModel;
 	using System.Drawing;
 	using System.Windows.Forms;
 	using Lormerio.Platforms;
@@ -32,6 +33,7 @@ namespace Lormerio.Windows.Forms
 			m_device = device;
 			m_configuration = ( configuration != null )? configuration: new CobOS.Configuration();
 			label1.Text = "Files to send to " + device.Address + ":";
+			TypeDescriptor.AddProvider( new GridProvider( m_configuration ), m_configuration );
 			propertyGrid1.SelectedObject = m_configuration;
 		}
 
@@ -108,6 +110,47 @@ namespace Lormerio.Windows.Forms
 			if( m_device is CobOS.Device )
 			{
 				m_worker.AddTask( new TaskUpgrade( m_worker, (CobOS.Device)m_device, m_configuration ) );
+			}
+		}
+
+		/// <summary>
+		/// Mono's property grid leaves out a property named like its own category, as Firmware is,
+		/// so the grid is given such categories with a space added, which looks the same.
+		/// </summary>
+		private class GridProvider : TypeDescriptionProvider
+		{
+			public GridProvider( object instance ) : base( TypeDescriptor.GetProvider( instance ) )
+			{
+			}
+
+			public override ICustomTypeDescriptor GetTypeDescriptor( Type type, object instance )
+			{
+				return new GridDescriptor( base.GetTypeDescriptor( type, instance ) );
+			}
+		}
+
+		private class GridDescriptor : CustomTypeDescriptor
+		{
+			public GridDescriptor( ICustomTypeDescriptor parent ) : base( parent )
+			{
+			}
+
+			public override PropertyDescriptorCollection GetProperties()
+			{
+				return GetProperties( null );
+			}
+
+			public override PropertyDescriptorCollection GetProperties( Attribute[] attributes )
+			{
+				PropertyDescriptorCollection properties = base.GetProperties( attributes );
+				PropertyDescriptor[] list = new PropertyDescriptor[properties.Count];
+				for( int i=0; i < list.Length; i++ )
+				{
+					PropertyDescriptor pd = properties[i];
+					list[i] = ( pd.Category != pd.Name )? pd:
+						TypeDescriptor.CreateProperty( pd.ComponentType, pd, new CategoryAttribute( pd.Category + " " ) );
+				}
+				return new PropertyDescriptorCollection( list );
 			}
 		}
 	} // FormInstallWizard

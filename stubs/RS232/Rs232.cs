@@ -13,6 +13,9 @@ namespace RS232
 	public class Rs232
 	{
 		FileStream m_stream;
+		// Writes go through a stream of their own: under Mono, a write on the stream that was
+		// read sends the bytes just read again.
+		FileStream m_output;
 		IAsyncResult m_pending;
 		byte[] m_buffer;
 
@@ -29,7 +32,8 @@ namespace RS232
 			string format = Environment.GetEnvironmentVariable("RS232_PORT_PATH");
 			string path = format != null ? string.Format(format, port) : "/dev/ttyS" + (port - 1);
 			BaudRate = baudRate;
-			m_stream = new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1, true);
+			m_stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1, true);
+			m_output = new FileStream(path, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1);
 			InputStream = new byte[bufferSize];
 		}
 
@@ -54,8 +58,8 @@ namespace RS232
 
 		public void Write(byte[] data)
 		{
-			m_stream.Write(data, 0, data.Length);
-			m_stream.Flush();
+			m_output.Write(data, 0, data.Length);
+			m_output.Flush();
 		}
 
 		public void Write(string text)
@@ -65,6 +69,7 @@ namespace RS232
 
 		public void Close()
 		{
+			m_output.Close();
 			m_stream.Close();
 		}
 	}

@@ -7,7 +7,7 @@ dotnet build -nologo -v q stubs/DeviceStandIn
 dotnet build -nologo -v q tests
 devices=${DEVICES_DIR:-/tmp/lormerio-devices}
 bash stubs/run-devices.sh start "$devices"
-trap 'bash stubs/run-devices.sh stop "$devices"' EXIT
-export MONO_IOMAP=all RS232_PORT_PATH="$devices/com{0}" DEVICES_DIR="$devices" PATH="$PWD/stubs:$PATH"
+trap "bash $PWD/stubs/run-devices.sh stop $devices" EXIT
+export MONO_IOMAP=all RS232_PORT_PATH="$devices/com{0}" DEVICES_DIR="$devices" TELNET_LOG="$devices/telnet-exe.log" PATH="$PWD/stubs:$PATH"
 cd tests/bin/Debug/net48
-xvfb-run -a mono xunit.console.exe Lormerio.Tests.dll -parallel none
+xvfb-run -a mono xunit.console.exe Lormerio.Tests.dll -parallel none -noappdomain -verbose

@@ -126,23 +126,28 @@ namespace Lormerio.Platforms
 		}
 
 		/// <summary>
-		/// Returns the socket for the port on the chosen interface, bound with address reuse and
-		/// broadcast on. Callers share it and never close it; datagrams left over from an earlier
-		/// exchange are dropped before it is handed out again.
+		/// Returns the calling thread's socket for the port on the chosen interface, bound with
+		/// address reuse and broadcast on. Callers share it and never close it; datagrams left over
+		/// from an earlier exchange are dropped before it is handed out again. Only the first
+		/// thread's socket takes the port itself; another thread's gets a port of its own, so that
+		/// the replies to its exchanges (devices answer the port a message came from) reach it
+		/// and no other thread.
 		/// </summary>
 		public Socket CreateSocket(int port)
 		{
 			lock (m_sockets)
 			{
-				string key = m_interface.Address + ":" + port;
+				string address = m_interface.Address + ":" + port;
+				string key = System.Threading.Thread.CurrentThread.ManagedThreadId + "/" + address;
 				Socket socket = (Socket)m_sockets[key];
 				if (socket == null)
 				{
 					socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
 					socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
 					socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Broadcast, true);
-					socket.Bind(new IPEndPoint(m_interface.Address, port));
+					socket.Bind(new IPEndPoint(m_interface.Address, m_sockets.ContainsValue(address) ? 0 : port));
 					m_sockets[key] = socket;
+					m_sockets[socket] = address;
 				}
 				byte[] buffer = new byte[4096];
 				while (socket.Available > 0)

@@ -2648,7 +2648,7 @@ namespace DeviceInstaller
 				{
 					// A search with no results clears the whole list, even when it was queued only
 					// to refresh existing rows.
-					foreach (ListViewItem lvi in listView1.Items)
+					foreach (ListViewItem lvi in new ArrayList(listView1.Items))
 					{
 						lvi.Remove();
 					}
@@ -2659,7 +2659,7 @@ namespace DeviceInstaller
 				// Remove any devices that are not found in the search results
 				if (search.AddNew)
 				{
-					foreach (ListViewItem lvi in listView1.Items)
+					foreach (ListViewItem lvi in new ArrayList(listView1.Items))
 					{
 						Device d = (Device)lvi.Tag;
 						if (d.OnlineStatus == OnlineStatus.NotFound)

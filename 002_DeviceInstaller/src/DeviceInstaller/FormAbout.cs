@@ -1,6 +1,5 @@
 namespace DeviceInstaller
 {
-	using System;
 	using System.Reflection;
 	using System.Windows.Forms;
 

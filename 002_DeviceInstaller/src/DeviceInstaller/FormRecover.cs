@@ -47,39 +47,39 @@ namespace DeviceInstaller
 			// label1
 			// 
 			this.label1.Location = new System.Drawing.Point(8, 16);
-			this.label1.Size = new System.Drawing.Size(72, 16);
+			this.label1.Size = new System.Drawing.Size(80, 16);
 			this.label1.Text = "Serial port:";
 			// 
 			// comboBoxPort
 			// 
 			this.comboBoxPort.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-			this.comboBoxPort.Location = new System.Drawing.Point(88, 12);
+			this.comboBoxPort.Location = new System.Drawing.Point(96, 12);
 			this.comboBoxPort.Size = new System.Drawing.Size(96, 21);
 			this.comboBoxPort.TabIndex = 0;
 			// 
 			// label2
 			// 
 			this.label2.Location = new System.Drawing.Point(8, 48);
-			this.label2.Size = new System.Drawing.Size(72, 16);
+			this.label2.Size = new System.Drawing.Size(80, 16);
 			this.label2.Text = "Model:";
 			// 
 			// comboBoxModel
 			// 
 			this.comboBoxModel.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-			this.comboBoxModel.Location = new System.Drawing.Point(88, 44);
+			this.comboBoxModel.Location = new System.Drawing.Point(96, 44);
 			this.comboBoxModel.Size = new System.Drawing.Size(160, 21);
 			this.comboBoxModel.TabIndex = 1;
 			// 
 			// label3
 			// 
 			this.label3.Location = new System.Drawing.Point(8, 80);
-			this.label3.Size = new System.Drawing.Size(72, 16);
+			this.label3.Size = new System.Drawing.Size(80, 16);
 			this.label3.Text = "Firmware file:";
 			// 
 			// textBoxFile
 			// 
-			this.textBoxFile.Location = new System.Drawing.Point(88, 76);
-			this.textBoxFile.Size = new System.Drawing.Size(208, 20);
+			this.textBoxFile.Location = new System.Drawing.Point(96, 76);
+			this.textBoxFile.Size = new System.Drawing.Size(200, 20);
 			this.textBoxFile.TabIndex = 2;
 			// 
 			// buttonBrowse
@@ -122,6 +122,19 @@ namespace DeviceInstaller
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
 			this.Text = "Recover Firmware";
 			this.ResumeLayout(false);
+		}
+
+		/// <summary>
+		/// Form1 shows the same instance each time. Mono keeps the last DialogResult, so closing
+		/// the window would return the previous OK; it is cleared whenever the form is shown.
+		/// </summary>
+		protected override void OnVisibleChanged( EventArgs e )
+		{
+			if( Visible )
+			{
+				DialogResult = DialogResult.None;
+			}
+			base.OnVisibleChanged( e );
 		}
 
 		private void buttonBrowse_Click(object sender, System.EventArgs e)

@@ -219,6 +219,8 @@ namespace Lormerio.Tests
 			check.GetConfiguration();
 			Assert.Equal(Lormerio.IO.BaudRate._57600, check.Ports[0].BaudRate);
 			Assert.Equal("Lab bench", check.Name);
+			Search();
+			Assert.Equal("Lab bench", Row("127.0.0.2").SubItems[1].Text);
 
 			check.Ports[0].BaudRate = Lormerio.IO.BaudRate._9600;
 			Assert.Equal(10, check.SetConfiguration());
@@ -353,7 +355,7 @@ namespace Lormerio.Tests
 		}
 
 		[Fact]
-		public void FileSaveOpenPrintAndNew()
+		public void FileCommandsAndExitPrompts()
 		{
 			Handler("menuItemFilePrint_Click");
 			Assert.True(Ui.SawMessage("There are no devices to print."));
@@ -369,6 +371,15 @@ namespace Lormerio.Tests
 			Assert.Empty(List.Items);
 			Ui.Call(m_form, "LoadFile", path);
 			Assert.True(Ui.Pump(() => List.Items.Count == 4 && Idle(), 20000));
+
+			((Device)Row("127.0.0.2").Tag).Gateway = IPAddress.Parse("127.0.0.254");
+			m_worker.AddTask(new TaskWait(3));
+			Ui.MessageAnswer = text => text.StartsWith("Changes have been made") ? DialogResult.OK : DialogResult.Cancel;
+			System.ComponentModel.CancelEventArgs closing = new System.ComponentModel.CancelEventArgs();
+			Ui.Call(m_form, "Form1_Closing", m_form, closing);
+			Assert.True(closing.Cancel);
+			Assert.True(Ui.SawMessage("Changes have been made but not committed to devices."));
+			Assert.True(Ui.SawMessage("There are background tasks still occuring."));
 
 		}
 

@@ -14,7 +14,7 @@ namespace Lormerio.Tests
 	{
 		public static List<string> Messages = new List<string>();
 		public static Action<Form> Answer;
-		public static DialogResult MessageAnswer = DialogResult.OK;
+		public static Func<string, DialogResult> MessageAnswer;
 		static System.Windows.Forms.Timer s_timer;
 		static Dictionary<Form, DateTime> s_answered = new Dictionary<Form, DateTime>();
 		static List<Form> s_tries = new List<Form>();
@@ -23,7 +23,7 @@ namespace Lormerio.Tests
 		{
 			Messages.Clear();
 			Answer = null;
-			MessageAnswer = DialogResult.OK;
+			MessageAnswer = text => DialogResult.OK;
 			if (s_timer != null)
 				return;
 			s_timer = new System.Windows.Forms.Timer { Interval = 50 };
@@ -42,9 +42,10 @@ namespace Lormerio.Tests
 				s_answered[form] = DateTime.Now;
 				if (form.GetType().Name == "MessageBoxForm")
 				{
+					string text = (string)Get<object>(form, "msgbox_text");
 					lock (Messages)
-						Messages.Add((string)Get<object>(form, "msgbox_text"));
-					form.BeginInvoke((Action)(() => form.DialogResult = MessageAnswer));
+						Messages.Add(text);
+					form.BeginInvoke((Action)(() => form.DialogResult = MessageAnswer(text)));
 				}
 				else if (Answer != null && s_tries.Count(f => f == form) < 3)
 				{

@@ -120,9 +120,7 @@ namespace Lormerio.Platforms
 
 		public IPAddress GetBroadcastAddress()
 		{
-			uint mask = Util.IPToUInt32(m_interface.Subnet);
-			uint address = Util.IPToUInt32(m_interface.Address) | ~mask;
-			return new IPAddress(IPAddress.HostToNetworkOrder((int)address) & 0xffffffffL);
+			return Util.UInt32ToIP(Util.IPToUInt32(m_interface.Address) | ~Util.IPToUInt32(m_interface.Subnet));
 		}
 
 		/// <summary>

@@ -2733,7 +2733,7 @@ namespace DeviceInstaller
 				// This task does not require additional processing
 				MessageBox.Show(this, "The firmware was successfully transferred to the device.", "Recovery Successful");
 			}
-				// Check for alternate assignment methods
+				// IP assignments, plain or by an alternate method
 			else if (typeof(TaskAssign).IsAssignableFrom(type))
 			{
 				TaskAssign assignment = (TaskAssign)(e.Task);

@@ -288,7 +288,7 @@ namespace Lormerio.Tests
 			string result = null;
 			Ui.Answer = f =>
 			{
-				((FormPing)f).textBoxIPAddress.Text = "no-such-host.invalid";
+				((FormPing)f).textBoxIPAddress.Text = "127.255.255.255";
 				Ui.Click(f, "buttonPing");
 				string silent = Ui.Get<Label>(f, "labelResult").Text;
 				((FormPing)f).textBoxIPAddress.Text = "127.0.0.2";
@@ -297,7 +297,7 @@ namespace Lormerio.Tests
 				f.DialogResult = DialogResult.Cancel;
 			};
 			Ui.Call(m_form, "Form1_KeyDown", m_form, new KeyEventArgs(Keys.F4));
-			Assert.Equal("no-such-host.invalid did not reply. / 127.0.0.2 replied.", result);
+			Assert.Equal("127.255.255.255 did not reply. / 127.0.0.2 replied.", result);
 
 			string rom = Path.GetTempFileName();
 			File.WriteAllBytes(rom, Enumerable.Range(0, 1500).Select(i => (byte)(i * 3)).ToArray());

@@ -18,9 +18,9 @@
 //   --device xport,127.0.0.3,00-20-4A-00-00-03,X5,6.10 --device gordian,127.0.0.4,00-20-4A-00-00-04
 //   --serial /tmp/x/com1-device --image /tmp/x/received.img
 //
-// Sockets: one UDP socket per device on ADDRESS:30718 (unicast; replies go out from it) and one shared
-// socket on 127.255.255.255:30718 for broadcasts (all with SO_REUSEADDR). The shared socket is bound to
-// the broadcast address, not 0.0.0.0: Mono has no ReceiveMessageFrom, so a 0.0.0.0 socket could not tell
+// Sockets: one UDP socket per device on ADDRESS:30718 (unicast; replies go out from it) and a shared
+// socket per --broadcast address (default 127.255.255.255) on port 30718 (all with SO_REUSEADDR). The
+// shared sockets are bound to broadcast addresses, not 0.0.0.0: Mono has no ReceiveMessageFrom, so a 0.0.0.0 socket could not tell
 // a broadcast from a unicast to an address that no device holds (e.g. FindDevice(127.0.0.9)).
 using System;
 using System.Collections;

@@ -33,10 +33,19 @@ namespace Lormerio.Tests
 		public void Dispose()
 		{
 			Ui.Answer = null;
-			Assert.True(Ui.Pump(Idle, 30000));
-			m_worker.Enabled = false;
-			m_form.Dispose();
-			Ui.Close(m_finder);
+			try
+			{
+				Assert.True(Ui.Pump(Idle, 30000));
+				// the completions posted to the window run before it closes
+				Ui.Pump(200);
+			}
+			finally
+			{
+				// a failed test leaves no worker, window or socket to the next one
+				m_worker.Enabled = false;
+				m_form.Dispose();
+				Ui.Close(m_finder);
+			}
 		}
 
 		ListView List { get { return Ui.Get<ListView>(m_form, "listView1"); } }

@@ -1555,8 +1555,8 @@ namespace DeviceInstaller
 					{
 						device.OnlineStatus = OnlineStatus.Online;
 						this.statusBarPanel1.Text = "Device at " + addrstr + " was found!";
-						UpdateToolAndMenu(device, true, true);
-						UpdateDevice(device, false);
+						// The tools and the row change on the UI thread.
+						BeginInvoke((MethodInvoker)delegate { UpdateToolAndMenu(device, true, true); UpdateDevice(device, false); });
 						break;
 					}
 
@@ -2116,6 +2116,12 @@ namespace DeviceInstaller
 
 		public void DeviceChanged(object sender, PropertyChangedEventArgs e)
 		{
+			// Devices change on the worker and ping threads: the row changes on the UI thread.
+			if (InvokeRequired)
+			{
+				BeginInvoke(new PropertyChangedEventHandler(DeviceChanged), new object[] { sender, e });
+				return;
+			}
 			Device device =  (Device)sender;
 			// Only property names starting with '@' refresh the row. Other property changes are
 			// ignored here.
@@ -2557,6 +2563,12 @@ namespace DeviceInstaller
 		}
 		private void OnStatus(object obj, StatusEventArgs e)
 		{
+			// TaskManager raises this on its worker thread: the controls change on the UI thread.
+			if (InvokeRequired)
+			{
+				BeginInvoke(new StatusEventHandler(OnStatus), new object[] { obj, e });
+				return;
+			}
 			if (e != null)
 			{
 				statusBarPanel1.Text = e.Status;
@@ -2585,6 +2597,12 @@ namespace DeviceInstaller
 			
 		private void OnProgress(object obj, ProgressEventArgs e)
 		{
+			// TaskManager raises this on its worker thread: the controls change on the UI thread.
+			if (InvokeRequired)
+			{
+				BeginInvoke(new ProgressEventHandler(OnProgress), new object[] { obj, e });
+				return;
+			}
 			// Maximum is set before Value, so a new step larger than the old maximum is not
 			// rejected.
 			progressBar2.Maximum = e.Max;
@@ -2595,6 +2613,12 @@ namespace DeviceInstaller
 
 		private void OnComplete(object obj, TaskEventArgs e)
 		{
+			// TaskManager raises this on its worker thread: the controls change on the UI thread.
+			if (InvokeRequired)
+			{
+				BeginInvoke(new TaskEventHandler(OnComplete), new object[] { obj, e });
+				return;
+			}
 			// Display an error presented by a task
 			if (e.Task.Exception != null)
 			{

@@ -4,7 +4,10 @@
 #                                    device address (files in DIR/tftp), a socat pty pair DIR/com1 (the
 #                                    program's end: RS232_PORT_PATH=DIR/com{0}) <-> DIR/com1-device (the
 #                                    stand-in's boot loader; images land in DIR/received.img and .img.sdb),
-#                                    and the Mono registry value that points DeviceFinder at 127.0.0.1.
+#                                    the Mono registry value that points DeviceFinder at 127.0.0.1, and the
+#                                    printer: Debian's cupsd (when no scheduler runs; settings in
+#                                    DIR/cupsd.conf, no browsing) with the default queue PDF (cups-pdf,
+#                                    files in ~/PDF) when it is missing.
 #                                    Returns when everything listens; pids in DIR/*.pid, logs in DIR/*.log.
 #   stubs/run-devices.sh stop DIR    ends the processes that start left in DIR.
 # Builds nothing: run "dotnet build stubs/DeviceStandIn" first. Settings (environment):
@@ -74,6 +77,16 @@ start)
 	write_registry
 	mkdir -p "$DIR/tftp"
 	rm -f "$DIR/com1" "$DIR/com1-device" "$DIR"/*.pid
+
+	if ! lpstat -r 2>/dev/null | grep -q "is running"; then
+		sed 's/^Browsing .*/Browsing No/' /etc/cups/cupsd.conf > "$DIR/cupsd.conf"
+		start_one cupsd /usr/sbin/cupsd -f -c "$DIR/cupsd.conf" -s /etc/cups/cups-files.conf
+		wait_for 'lpstat -r 2>/dev/null | grep -q "is running"'
+	fi
+	if ! lpstat -p PDF > /dev/null 2>&1; then
+		lpadmin -p PDF -E -v cups-pdf:/ -P /usr/share/ppd/cups-pdf/CUPS-PDF_opt.ppd 2>/dev/null
+		lpadmin -d PDF
+	fi
 
 	start_one socat socat pty,raw,echo=0,link="$DIR/com1" pty,raw,echo=0,link="$DIR/com1-device"
 	wait_for '[ -e "$DIR/com1" ] && [ -e "$DIR/com1-device" ]'

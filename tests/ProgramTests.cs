@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Drawing.Printing;
 using System.Windows.Forms;
 using DeviceInstaller;
 using Lormerio.Platforms;
@@ -390,6 +391,64 @@ namespace Lormerio.Tests
 			Assert.True(Ui.SawMessage("Changes have been made but not committed to devices."));
 			Assert.True(Ui.SawMessage("There are background tasks still occuring."));
 
+		}
+
+		[Fact]
+		public void PrintWritesTheDeviceListToThePrinter()
+		{
+			Search();
+			string folder = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
+			string[] before = Directory.Exists(folder) ? Directory.GetFiles(folder) : new string[0];
+			Ui.Answer = f => f.DialogResult = DialogResult.OK;
+			Handler("menuItemFilePrint_Click");
+			string text = "";
+			Assert.True(Ui.Pump(() =>
+			{
+				string pdf = Directory.Exists(folder) ? Directory.GetFiles(folder, "*.pdf").Except(before).FirstOrDefault() : null;
+				text = pdf == null ? "" : PdfText(pdf);
+				return text.Contains("127.0.1.2");
+			}, 30000));
+			foreach (string address in new[] { "127.0.0.2", "127.0.0.3", "127.0.0.4" })
+				Assert.Contains(address, text);
+			Assert.Empty(Ui.Messages);
+		}
+
+		static string PdfText(string pdf)
+		{
+			var process = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "\"" + pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
+			string text = process.StandardOutput.ReadToEnd();
+			process.WaitForExit();
+			return text;
+		}
+
+		[Fact]
+		public void PrintPreviewDrawsTheDeviceRows()
+		{
+			Search();
+			int lines = 0;
+			Ui.Answer = f =>
+			{
+				// the preview's page, drawn in hundredths of an inch: the lines of text inside the frame
+				PreviewPageInfo[] pages = Ui.Get<PreviewPageInfo[]>(((PrintPreviewDialog)f).PrintPreviewControl, "page_infos");
+				if (pages == null)
+					return;
+				System.Drawing.Bitmap page = (System.Drawing.Bitmap)pages[0].Image;
+				bool inLine = false;
+				for (int y = 60; y < 400; y++)
+				{
+					bool ink = false;
+					for (int x = 60; x < page.Width - 60 && !ink; x++)
+						ink = page.GetPixel(x, y).GetBrightness() < 0.5f;
+					if (ink && !inLine)
+						lines++;
+					inLine = ink;
+				}
+				f.DialogResult = DialogResult.Cancel;
+			};
+			Handler("menuItemPrintPreview_Click");
+			Assert.Empty(Ui.Messages);
+			// the column headers and one line a device
+			Assert.Equal(1 + List.Items.Count, lines);
 		}
 
 		[Fact]

@@ -2436,8 +2436,10 @@ namespace DeviceInstaller
 		{
 			try
 			{
-				// Work-around to the ah-how bug
-				printPreviewDialog1.Close();
+				// Closes a preview that is still open; Close on a preview that is not shown would
+				// dispose it, and ShowDialog below would throw.
+				if (printPreviewDialog1.Visible)
+					printPreviewDialog1.Close();
 				// A fresh document is attached on each preview, and the print handler is added to
 				// it.
 				printPreviewDialog1.Document = new BugFixPrintDocument();

@@ -77,9 +77,7 @@ namespace DeviceInstaller
 			// button itself sets no DialogResult: under Mono a set result closes the dialog even
 			// when it is put back to None.
 			IPAddress address;
-			if( IPAddress.TryParse( textBox1.Text, out address ) &&
-				address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork &&
-				textBox1.Text.Split( '.' ).Length == 4 )
+			if( IsDottedIPv4( textBox1.Text, out address ) )
 			{
 				DialogResult = DialogResult.OK;
 				return;
@@ -87,6 +85,16 @@ namespace DeviceInstaller
 			MessageBox.Show( this, "\"" + textBox1.Text + "\" is not a valid IP address.", Text );
 			textBox1.Focus();
 			textBox1.SelectAll();
+		}
+
+		/// <summary>
+		/// True for a dotted IPv4 address of four parts, the only form Form1 takes as it is.
+		/// </summary>
+		internal static bool IsDottedIPv4( string text, out IPAddress address )
+		{
+			return IPAddress.TryParse( text, out address ) &&
+				address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork &&
+				text.Split( '.' ).Length == 4;
 		}
 	}
 }

@@ -116,9 +116,7 @@ namespace DeviceInstaller
 			{
 				Refuse( textBoxHardwareAddress, "\"" + textBoxHardwareAddress.Text + "\" is not a valid hardware address." );
 			}
-			else if( !IPAddress.TryParse( text, out address ) ||
-				address.AddressFamily != System.Net.Sockets.AddressFamily.InterNetwork ||
-				text.Split( '.' ).Length != 4 )
+			else if( !FormAddDevice.IsDottedIPv4( text, out address ) )
 			{
 				Refuse( textBoxIPAddress, "\"" + textBoxIPAddress.Text + "\" is not a valid IP address." );
 			}

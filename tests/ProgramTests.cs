@@ -346,17 +346,26 @@ namespace Lormerio.Tests
 		[Fact]
 		public void ConnectWizardPointsThePortAtTheHost()
 		{
+			// The first Finish has no host: it is refused and the wizard, still open, is answered again.
+			bool refused = false;
 			Ui.Answer = f =>
 			{
-				Ui.Click(f, "buttonSearch");
-				ListBox devices = Ui.Get<ListBox>(f, "listBoxDevices");
-				devices.SelectedIndex = devices.Items.Cast<string>().ToList().FindIndex(d => d.StartsWith("127.0.0.3 "));
+				if (!refused)
+				{
+					refused = true;
+					Ui.Click(f, "buttonSearch");
+					ListBox devices = Ui.Get<ListBox>(f, "listBoxDevices");
+					devices.SelectedIndex = devices.Items.Cast<string>().ToList().FindIndex(d => d.StartsWith("127.0.0.3 "));
+					Ui.Click(f, "buttonFinish");
+					return;
+				}
 				Ui.Get<TextBox>(f, "textBoxHost").Text = "127.0.0.5";
 				Ui.Get<TextBox>(f, "textBoxPort").Text = "10002";
 				Ui.Click(f, "buttonFinish");
 			};
 			Handler("Connect");
 			Assert.True(Ui.Pump(Idle, 30000));
+			Assert.True(Ui.SawMessage("The remote host must be an IP address"));
 
 			CobOS.Device check = (CobOS.Device)m_finder.FindDevice(IPAddress.Parse("127.0.0.3"));
 			check.GetConfiguration();

@@ -252,7 +252,6 @@ namespace XTool
 			// 
 			// buttonFinish
 			// 
-			this.buttonFinish.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.buttonFinish.FlatStyle = System.Windows.Forms.FlatStyle.System;
 			this.buttonFinish.Location = new System.Drawing.Point(224, 208);
 			this.buttonFinish.Name = "buttonFinish";

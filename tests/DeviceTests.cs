@@ -166,10 +166,18 @@ namespace Lormerio.Tests
 			List<int> progress = new List<int>();
 			m_finder.Progress += (s, e) => progress.Add(e.Step);
 
+			List<int> reported = new List<int>();
+			m_manager.Progress += (s, e) => reported.Add(e.Step);
+
 			byte[] partition = Bytes(1300, 3);
+			Run(new TaskSetPartition(device, "WEB6", Bytes(100, 1), "earlier partition"));
+			reported.Clear();
+			progress.Clear();
 			Run(new TaskSetPartition(device, "WEB3", partition, "partition"));
 			Assert.Equal(partition, File.ReadAllBytes(Path.Combine(s_tftp, "WEB3")));
 			Assert.Equal(new[] { 512, 1024, 1300 }, progress.ToArray());
+			// each transfer reports once, through its own task only
+			Assert.Equal(progress, reported);
 			Assert.Equal(partition, ((MemoryStream)m_finder.GetFile(device.Address, "WEB3")).ToArray());
 			Assert.Null(m_finder.GetFile(device.Address, "NOSUCHSLOT"));
 
@@ -204,6 +212,10 @@ namespace Lormerio.Tests
 			Run(new TaskUpgrade(m_manager, device, configuration), 60);
 			CobOS.FileSystem.Archive archive = new CobOS.FileSystem.Archive(Path.Combine(s_tftp, "WEB1"));
 			Assert.Equal("index.htm", archive[0].m_relativePath);
+			CobOS.FileSystem.FileSystem files = new CobOS.FileSystem.FileSystem(device);
+			files.Load();
+			Assert.Equal(6, files.Count);
+			Assert.Equal("index.htm", files[0][0].m_relativePath);
 			Assert.Equal(new byte[] { (byte)'C', (byte)'o', (byte)'B', (byte)'1', 0 }, File.ReadAllBytes(Path.Combine(s_tftp, "WEB2")));
 		}
 

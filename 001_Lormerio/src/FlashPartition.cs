@@ -34,7 +34,7 @@ namespace Lormerio
 			int versionBeginsAt = 4;
 			int length = 0;
 			string ret = "";
-			if(m_data[0]=='C' && m_data[1]=='o' && m_data[2]=='B' && m_data[3]=='1')
+			if(m_data!=null && m_data[0]=='C' && m_data[1]=='o' && m_data[2]=='B' && m_data[3]=='1')
 			{
 				while(m_data[versionBeginsAt]!=0x00)
 				{
@@ -46,7 +46,7 @@ namespace Lormerio
 					versionBeginsAt += (length + 7);
 				}
 			}
-			// Empty when the "CoB1" tag is absent.
+			// Empty when there is no data or the "CoB1" tag is absent.
 			return ret;
 		}
 

@@ -69,36 +69,35 @@ namespace Lormerio.IO
 		public override long Position { get { return 0; } set { } }
 
 		/// <summary>
-		/// Bytes are copied from the start of buffer; offset is not applied, so callers should pass
-		/// offset 0.
+		/// Bytes are copied into buffer from offset on.
 		/// </summary>
 		public override int Read(byte[] buffer, int offset, int count)
 		{
 			int read = m_handle.Read(count);
 			for(int i = 0; i < read; i++)
-			    buffer[i] = (byte)m_handle.InputStream[i];
+			    buffer[offset + i] = (byte)m_handle.InputStream[i];
 
 			return read;
 		}
 
 		/// <summary>
-		/// Copies the first count bytes from index 0; offset is not applied here either.
+		/// Sends count bytes of buffer from offset on.
 		/// </summary>
 		public override void Write(byte[] buffer, int offset, int count)
 		{
 			byte[] towrite = new byte[count];
 			for(int i = 0; i < count; i++)
-				towrite[i] = buffer[i];
+				towrite[i] = buffer[offset + i];
 			m_handle.Write(towrite);
 		}
 
 		/// <summary>
-		/// Always returns InputStream[0] and never -1, so callers cannot use it to detect end of
-		/// stream.
+		/// Returns the byte read, or -1 when none arrived.
 		/// </summary>
 		public override int ReadByte()
 		{
-			m_handle.Read(1);
+			if (m_handle.Read(1) < 1)
+				return -1;
 			return (int)m_handle.InputStream[0];
 		}
 
@@ -123,7 +122,7 @@ namespace Lormerio.IO
 		
         public override void Close() 
 		{ 
-			m_handle.Close();
+			m_handle?.Close();
 			m_handle = null;
 		}
 

@@ -36,29 +36,36 @@ namespace Lormerio.Installer
 			FileStream stream = new FileStream(localpath, FileMode.Create);
 			BinaryWriter writer = new BinaryWriter(stream);
 
-			// The file layout is four characters, a zero 32-bit value and 16 GUID bytes. Then each
-			// item writes a 16-bit section type, a 16-bit entry, a 32-bit size and its data. A
-			// zero 32-bit value closes the file. BinaryWriter encodes each of these letters as one
-			// byte.
-			writer.Write('L');
-			writer.Write('X');
-			writer.Write('I');
-			writer.Write('F');
-			writer.Write((uint)0);
-			writer.Write(m_guid.ToByteArray());
-
-			foreach(InstallationItem item in Items)
+			// Closed in any case, so a failed write leaves no file open.
+			try
 			{
-				writer.Write((ushort)item.SectionType);
-				writer.Write((ushort)item.Entry);
-				writer.Write((uint)item.Size);
-				// Size reports 0 for an item with null data, but writing a null array throws.
-				writer.Write(item.Data);
+				// The file layout is four characters, a zero 32-bit value and 16 GUID bytes. Then each
+				// item writes a 16-bit section type, a 16-bit entry, a 32-bit size and its data. A
+				// zero 32-bit value closes the file. BinaryWriter encodes each of these letters as one
+				// byte.
+				writer.Write('L');
+				writer.Write('X');
+				writer.Write('I');
+				writer.Write('F');
+				writer.Write((uint)0);
+				writer.Write(m_guid.ToByteArray());
+
+				foreach(InstallationItem item in Items)
+				{
+					writer.Write((ushort)item.SectionType);
+					writer.Write((ushort)item.Entry);
+					writer.Write((uint)item.Size);
+					// Size reports 0 for an item with null data, and no data is written for it.
+					if (item.Data != null)
+						writer.Write(item.Data);
+				}
+
+				writer.Write((uint)0);
 			}
-
-			writer.Write((uint)0);
-
-			writer.Close();
+			finally
+			{
+				writer.Close();
+			}
 		}
 
 		/// <include file='Documentation.xml' path='Lormerio/Installation/Items/*'/>

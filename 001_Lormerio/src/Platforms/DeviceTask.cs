@@ -69,14 +69,18 @@ namespace Lormerio.Platforms
 		/// <returns>If the task is not already in the queue then true is returned, otherwise false.</returns>
 		public bool AddTask(Task task)
 		{
-			// make sure task is not already in queue
-			foreach(Task tk in m_queue)
+			// make sure task is not already in queue; the service thread takes from it under the
+			// same lock
+			lock (m_queue)
 			{
-				// Reference comparison only; subclasses whose Equals always returns true are
-				// unaffected because == on Task is not overloaded.
-				if(tk == task)
+				foreach(Task tk in m_queue)
 				{
-					return false;
+					// Reference comparison only; subclasses whose Equals always returns true are
+					// unaffected because == on Task is not overloaded.
+					if(tk == task)
+					{
+						return false;
+					}
 				}
 			}
 
@@ -88,7 +92,8 @@ namespace Lormerio.Platforms
 				task.Device.m_exception = null;
 				
 			// queue the task
-			m_queue.Enqueue(task);
+			lock (m_queue)
+				m_queue.Enqueue(task);
 			return true;
 		}
 
@@ -114,7 +119,8 @@ namespace Lormerio.Platforms
 			// Delayed tasks skip the duplicate check and the Post event; they are queued only once
 			// their time is due.
 			DelayTask dly = new DelayTask(task, seconds);
-			m_delay.Add( dly );
+			lock (m_delay)
+				m_delay.Add( dly );
 			return true;
 		}
 
@@ -132,8 +138,10 @@ namespace Lormerio.Platforms
 			Task current = m_currentTask;
 			int count = m_queue.Count + m_delay.Count + (current != null ? 1 : 0);
 			// Emptied first, so that nothing queued starts once the running task returns.
-			m_queue.Clear();
-			m_delay.Clear();
+			lock (m_queue)
+				m_queue.Clear();
+			lock (m_delay)
+				m_delay.Clear();
 			if(current != null)
 				current.Cancel();
 			// Busy-waits until the running task returns; Cancel only sets a flag, so a task that
@@ -143,7 +151,8 @@ namespace Lormerio.Platforms
 			// Stopping the thread before clearing keeps it from dequeuing while the queue is
 			// emptied; re-enabling starts a fresh thread.
 			this.Enabled = false;
-			m_queue.Clear();
+			lock (m_queue)
+				m_queue.Clear();
 			this.Enabled = true;
 			Cancel?.Invoke(this, new CancelEventArgs(count + " task(s) were cancelled."));
 		}
@@ -159,31 +168,40 @@ namespace Lormerio.Platforms
 		{
 			while (m_enabled)
 			{
-				// move the delayed tasks that are due to the queue
-				IEnumerator delayed = m_delay.GetEnumerator();
-				while (delayed.MoveNext())
+				// move the delayed tasks that are due to the queue; other threads add and clear
+				// under the same locks
+				lock (m_delay)
 				{
-					DelayTask dt = (DelayTask) delayed.Current;
-					DateTime now = DateTime.Now;
-					if(dt.m_datetime <= now)
+					IEnumerator delayed = m_delay.GetEnumerator();
+					while (delayed.MoveNext())
 					{
-						m_delay.Remove(dt);
-						m_queue.Enqueue(dt.m_task);
-						// Removing from an ArrayList invalidates its enumerator, so iteration
-						// restarts from the first entry after each move.
-						delayed = m_delay.GetEnumerator();
+						DelayTask dt = (DelayTask) delayed.Current;
+						DateTime now = DateTime.Now;
+						if(dt.m_datetime <= now)
+						{
+							m_delay.Remove(dt);
+							lock (m_queue)
+								m_queue.Enqueue(dt.m_task);
+							// Removing from an ArrayList invalidates its enumerator, so iteration
+							// restarts from the first entry after each move.
+							delayed = m_delay.GetEnumerator();
+						}
 					}
 				}
 
 				// if there are tasks waiting, service them
 				while (m_queue.Count > 0)
 				{
-					m_currentTask = (Task) m_queue.Dequeue();
+					// CancelAllTasks may have emptied the queue since it was counted
+					lock (m_queue)
+						m_currentTask = m_queue.Count > 0 ? (Task) m_queue.Dequeue() : null;
+					if (m_currentTask == null)
+						break;
 					Begin?.Invoke(this, new TaskEventArgs(m_currentTask));
 					Status?.Invoke(this, new StatusEventArgs(m_currentTask.ToString(), 0, true));
 
-					// Manager handlers are attached on every run, so a task that is requeued, like
-					// TaskSetConfig, gains one more subscription each time.
+					// Manager handlers are attached for this run and detached after it, so a task
+					// that is requeued, like TaskSetConfig, reports each event once.
 					m_currentTask.OnProgress += Progress;
 					m_currentTask.OnStatus += new StatusEventHandler(OnStatus);
 
@@ -202,6 +220,9 @@ namespace Lormerio.Platforms
 							m_currentTask.Device.m_exception = e;
 						}
 					}
+
+					m_currentTask.OnProgress -= Progress;
+					m_currentTask.OnStatus -= new StatusEventHandler(OnStatus);
 
 					// A cancelled task raises neither the cleared status nor Complete.
 					if (!m_currentTask.m_cancel)
@@ -341,8 +362,8 @@ namespace Lormerio.Platforms
 		#region Busy
 
 		/// <summary>
-		/// The Busy property returns true if the service thread is servicing a task.  Returns
-		/// false if the service thread is idle.
+		/// The Busy property returns true while tasks wait in the queue; CurrentTaskRunning tells
+		/// whether one is running.
 		/// </summary>
 		public bool Busy
 		{
@@ -1189,9 +1210,6 @@ namespace Lormerio.Platforms
 			m_data        = data;
 			m_device      = device;
 			m_device.OnlineStatus = OnlineStatus.Busy;
-			// Subscribed for each new task and never removed, so the finder keeps every task alive
-			// and forwards progress to all of them.
-			device.m_finder.Progress += new ProgressEventHandler (this.OnExternalProgress);
 		}
 
 		#endregion
@@ -1215,7 +1233,16 @@ namespace Lormerio.Platforms
 			Stream stream = new MemoryStream(m_data);
 
 			DeviceFinder finder = m_device.m_finder;
-			finder.PutFile(m_device.Address, m_partition, stream);
+			// The finder's progress reaches this task only while it transfers.
+			finder.Progress += new ProgressEventHandler (this.OnExternalProgress);
+			try
+			{
+				finder.PutFile(m_device.Address, m_partition, stream);
+			}
+			finally
+			{
+				finder.Progress -= new ProgressEventHandler (this.OnExternalProgress);
+			}
 		}
 
 		#endregion
@@ -1399,6 +1426,7 @@ namespace Lormerio.Platforms
 		{
 			StreamConverter converter = new StreamConverter();
 			converter.Progress   += (obj, args) => OnProgress?.Invoke(obj, args);
+			converter.m_task = this;
 
 			string path = AppDomain.CurrentDomain.SetupInformation.ApplicationBase;
 			Stream headerStream = new FileStream(path + "header.bin",   FileMode.Open,   FileAccess.Read);
@@ -1449,6 +1477,7 @@ namespace Lormerio.Platforms
 					OnStatus?.Invoke(this, (new StatusEventArgs("Transferring Loader", 1, true)));
 					Stream loaderStream = new FileStream(path + "dstloadrx.sdb",   FileMode.Open,   FileAccess.Read);
 					converter.Copy(ser, loaderStream);
+					loaderStream.Close();
 					OnStatus?.Invoke(this, (new StatusEventArgs("Waiting for device command prompt", 1, false)));
 					letter = 0;
 					while (letter != '$')
@@ -1471,8 +1500,8 @@ namespace Lormerio.Platforms
 
 					char[] str = new char[256];
 					ser.WriteString("vers\n");
-					// Collects the version reply until at least 15 characters are stored; more
-					// than 256 non-'$' bytes would overrun str.
+					// Collects the version reply until at least 15 characters are stored; a read
+					// that fails stores nothing, and characters past the 256th are not kept.
 					while (letter != '$' || index < 15)
 					{
 						if (m_cancel)
@@ -1484,8 +1513,9 @@ namespace Lormerio.Platforms
 						}
 						catch
 						{
+							continue;
 						}
-						if (letter != '$')
+						if (letter != '$' && index < str.Length)
 						{
 							str[index++] = (char) letter;
 						}
@@ -1615,6 +1645,9 @@ namespace Lormerio.Platforms
 
 		#endregion
 
+		// The task whose cancelling ends a wait for the device's answer.
+		internal Task m_task;
+
 		#region Methods
 
 		#region TransferXModem2K
@@ -1673,9 +1706,11 @@ namespace Lormerio.Platforms
 				target.Write(buffer, 0, 1024 + 5);
 				response = 0;
 				// Waits with no timeout until the device answers 6; any other byte but the two
-				// cases below is read again, so a silent device blocks the task thread.
+				// cases below is read again, so a silent device waits until the task is cancelled.
 				while (response != 6)
 				{
+					if (m_task != null && m_task.m_cancel)
+						return;
 					try
 					{
 						response = (byte) target.ReadByte();
@@ -1699,6 +1734,8 @@ namespace Lormerio.Platforms
 
 			while (response != 6 && response != '$')
 			{
+				if (m_task != null && m_task.m_cancel)
+					return;
 				try
 				{
 					response = (byte) target.ReadByte();
@@ -1788,9 +1825,8 @@ namespace Lormerio.Platforms
 		{
 			byte[] rec = new byte[2];
 
-			// Type 4 record carrying the upper address; only the low byte of Record >> 16 goes
-			// into the first data byte, so for Record values below 65536 that byte is always 0.
-			rec[0] = (byte) (Record >> 16);
+			// Type 4 record carrying the upper 16 address bits, Record, high byte first.
+			rec[0] = (byte) (Record >> 8);
 			rec[1] = (byte) (Record >> 0);
 			WriteHexLine(target, 0, 4 ,rec);
 		}
@@ -1812,8 +1848,8 @@ namespace Lormerio.Platforms
 			source.Position = 0;
 			int count = 0x20;
 
-			// Only full 32-byte lines are written; a trailing block shorter than 0x20 bytes ends
-			// the loop without being emitted.
+			// Lines hold 32 bytes; a trailing block shorter than 0x20 bytes is written as a
+			// shorter line and ends the loop.
 			while(count == 0x20)
 			{
 				WriteHexLineELAR(target, Record);
@@ -1821,8 +1857,9 @@ namespace Lormerio.Platforms
 				{
 					byte[] line = new byte[0x20];
 					count = source.Read(line, 0, 0x20);
-					if (count == 0x20)
+					if (count > 0)
 					{
+						Array.Resize(ref line, count);
 						WriteHexLine(target, address, 0x00, line);
 						address = address + line.Length;
 					}

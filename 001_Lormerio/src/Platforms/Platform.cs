@@ -182,10 +182,9 @@ namespace Lormerio.Platforms
 			return m_ID; 
 		}
 		/// <summary>
-		/// Hash uses reference identity while Equals compares IDs, so equal instances can hash
-		/// differently and hashed collections won't match them.
+		/// Hash follows the ID, as Equals does.
 		/// </summary>
-		public override int GetHashCode() { return base.GetHashCode (); }
+		public override int GetHashCode() { return m_ID != null ? m_ID.GetHashCode() : 0; }
 
 		/// <summary>
 		/// Throws if otherObj is not a FirmwareType; a null otherObj throws as well.

@@ -14,7 +14,7 @@ namespace Lormerio.Platforms
 			if (hostBits == 0)
 				hostBits = DefaultHostBits(address);
 			uint mask = hostBits >= 32 ? 0 : uint.MaxValue << hostBits;
-			return Util.UInt32ToIP(mask);
+			return new IPAddress(new byte[] { (byte)(mask >> 24), (byte)(mask >> 16), (byte)(mask >> 8), (byte)mask });
 		}
 
 		public static byte GetHostBits(IPAddress address, IPAddress subnet)
@@ -23,11 +23,9 @@ namespace Lormerio.Platforms
 			if (mask == 0)
 				return 0;
 			byte hostBits = 0;
-			while ((mask & 1) == 0)
-			{
-				mask >>= 1;
-				hostBits++;
-			}
+			for (int bit = 0; bit < 32; bit++)
+				if ((mask & (1u << bit)) == 0)
+					hostBits++;
 			return hostBits == DefaultHostBits(address) ? (byte)0 : hostBits;
 		}
 
@@ -42,13 +40,16 @@ namespace Lormerio.Platforms
 		}
 	}
 
-	/// <summary>IPv4 addresses as numbers, the first octet in the high byte.</summary>
+	/// <summary>
+	/// IPv4 addresses as numbers the way IPAddress.Address holds them: the first octet in the low
+	/// byte, so 0xC0 tests the first octet and 0x00070000 the third.
+	/// </summary>
 	public static class Util
 	{
 		public static uint IPToUInt32(IPAddress address)
 		{
 			byte[] b = address.GetAddressBytes();
-			return (uint)(b[0] << 24 | b[1] << 16 | b[2] << 8 | b[3]);
+			return (uint)(b[0] | b[1] << 8 | b[2] << 16 | b[3] << 24);
 		}
 
 		public static uint MaskIP(IPAddress address, IPAddress mask)
@@ -58,7 +59,7 @@ namespace Lormerio.Platforms
 
 		internal static IPAddress UInt32ToIP(uint value)
 		{
-			return new IPAddress(new byte[] { (byte)(value >> 24), (byte)(value >> 16), (byte)(value >> 8), (byte)value });
+			return new IPAddress(new byte[] { (byte)value, (byte)(value >> 8), (byte)(value >> 16), (byte)(value >> 24) });
 		}
 	}
 

@@ -717,6 +717,7 @@ namespace Lormerio.Platforms.CobOS
 			startInfo.CreateNoWindow = true;
 			Process process = Process.Start(startInfo);
 			process.WaitForExit();
+			process.Close();
 
 			configuration.m_webCOB.WebPage1 = AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "cobox.cob";
 			configuration.m_webCOB.WebPage2 = AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "blank.cob";

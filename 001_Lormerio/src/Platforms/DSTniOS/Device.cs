@@ -58,11 +58,11 @@ namespace Lormerio.Platforms.DSTniOS
 			m_baudRate = (Lormerio.IO.BaudRate)reader.ReadByte();
 			m_flowControl = (Lormerio.IO.FlowControl)reader.ReadByte();
 
-			// One byte packs several settings: bit 1 is the protocol, bits 2-3 the data bits, bits
+			// One byte packs several settings: bits 0-1 are the protocol, bits 2-3 the data bits, bits
 			// 4-5 the parity and bits 6-7 the stop bits. For example, 0x4C gives RS232, 8 data
 			// bits, no parity and 1 stop bit.
 			byte value = reader.ReadByte();
-			byte protocol = (byte)(value & 0x02);
+			byte protocol = (byte)(value & 0x03);
 			byte databits = (byte)(value & 0x0C);
 			byte parity = (byte)(value & 0x30);
 			byte stopbits = (byte)(value & 0xC0);

@@ -19,9 +19,9 @@ namespace Lormerio.Platforms.CobOS.FileSystem
 			// headers are different from the local path
 			m_relativePath = devicePath;
 
-			// The stream is not closed after loading.
 			Stream stream = new FileStream(localPath, FileMode.Open, FileAccess.Read);
 			Load(stream);
+			stream.Close();
 		}
 
 		internal File(string devicePath, byte [] content)
@@ -66,6 +66,10 @@ namespace Lormerio.Platforms.CobOS.FileSystem
 		{
 			Stream stream = new FileStream(localCobFile, FileMode.Open, FileAccess.Read);
 			Load(stream);
+			stream.Close();
+		}
+		internal Archive()
+		{
 		}
 		public int Add(File file)
 		{
@@ -162,6 +166,9 @@ namespace Lormerio.Platforms.CobOS.FileSystem
 			// Six partitions, addressed on the device as WEB1 to WEB6.
 			m_partitions = new Archive[6];
 			m_partitions.Initialize();
+			for (int i = 0; i < m_partitions.Length; i++)
+				m_partitions[i] = new Archive();
+			InnerList.AddRange(m_partitions);
 		}
 
 		public Archive this[int index] 
@@ -221,6 +228,7 @@ namespace Lormerio.Platforms.CobOS.FileSystem
 				{
 					/// get MIME value
 					string smime = (string)k.GetValue("Content Type");
+					k.Close();
 
 					/// set content type (if available)
 					if (smime != null)
@@ -236,9 +244,9 @@ namespace Lormerio.Platforms.CobOS.FileSystem
 
 				webfilestream.Write(webfile.Data, 0, webfile.Data.Length);
 
-				// take header into account
+				// take header into account; a file too large for any partition is left out
 				if ((webfilestream.Length + webfile.Path.Length + 7) > 65531)
-					break;
+					continue;
 
 				// Opens a new partition when the file doesn't fit; remaining starts at 0 so the
 				// first file always opens one.

@@ -117,9 +117,15 @@ namespace Lormerio.Tests
 			Assert.Equal(System.Drawing.Color.Black, Row("127.0.0.2").ForeColor);
 			Assert.True(Ui.SawMessage("The devices marked in red"));
 
+			Assert.Same(Row("127.0.0.2"), m_form.FindItemByIPAddress(IPAddress.Parse("127.0.0.2")));
 			m_finder.NetworkInterface.m_subnetMask = IPAddress.Parse("255.255.255.254");
 			try
 			{
+				// a refresh that finds nothing, as while a device reboots, keeps the rows
+				m_worker.AddTask(new TaskSearch(m_finder, false));
+				Assert.True(Ui.Pump(Idle, 15000));
+				Assert.False(Ui.SawMessage("No devices were found.", 500));
+				Assert.Equal(4, List.Items.Count);
 				Handler("Search");
 				Assert.True(Ui.SawMessage("No devices were found."));
 			}
@@ -221,6 +227,8 @@ namespace Lormerio.Tests
 				}
 			};
 			Handler("Config");
+			// the dialog configures the devices chosen, whatever is selected while it opens
+			Select("127.0.0.3");
 			Assert.True(Ui.Pump(() => baud == 1 && Row("127.0.0.2").SubItems[1].Text == "Lab bench", 20000));
 			Assert.Equal("Tests", Row("127.0.0.2").SubItems[2].Text);
 			Assert.True(Ui.Pump(Idle, 30000));

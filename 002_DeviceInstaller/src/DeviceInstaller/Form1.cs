@@ -289,6 +289,10 @@ namespace DeviceInstaller
 		/// </summary>
 		protected override void Dispose( bool disposing )
 		{
+			if (disposing && components != null)
+			{
+				components.Dispose();
+			}
 			base.Dispose( disposing );
 		}
 
@@ -1464,7 +1468,8 @@ namespace DeviceInstaller
 			try
 			{
 				// Waits up to one second for the named mutex. If it is not acquired, no ping is
-				// started and the call returns quietly. Any exception here is also swallowed.
+				// started and the call returns quietly. Any exception here is also swallowed, and
+				// the mutex taken is released.
 				if (m_pingThreadMutex.WaitOne(1000, false) == true)
 				{
 					System.Threading.Thread threadd = new System.Threading.Thread(new System.Threading.ThreadStart(_PingThread));
@@ -1488,13 +1493,19 @@ namespace DeviceInstaller
 					m_pingThreadMutex.ReleaseMutex();
 				}
 			}
-			catch{}
+			catch
+			{
+				m_pingThreadMutex.ReleaseMutex();
+			}
 		}
 
 		private void _PingThread()
 		{
 			bool reachable;
 			Device device = m_pingDevice;
+			// Read before the launch goes on, as its caller restores CanAssign once it returns.
+			bool useActualAddress = m_useActualAddress;
+			bool canAssign = device.CanAssign;
 			string addrstr = "";
 			int count = 25;
 			m_threadStarted = true;
@@ -1502,7 +1513,7 @@ namespace DeviceInstaller
 			try
 			{
 				if ((device.IPAddress.ToString() == "0.0.0.0" && device.Address.ToString() == "0.0.0.0") ||
-					device.DynamicIP && !device.IPAddress.Equals(device.Address) || !device.CanAssign)
+					device.DynamicIP && !device.IPAddress.Equals(device.Address) || !canAssign)
 				{
 					device.m_pingCount = 0;
 					return;
@@ -1510,7 +1521,7 @@ namespace DeviceInstaller
 
 				// The current Address is used when the caller asks for it, or when the configured
 				// IPAddress has a zero first octet. Otherwise the configured IPAddress is pinged.
-				if (m_useActualAddress || device.IPAddress.GetAddressBytes()[0] == 0)
+				if (useActualAddress || device.IPAddress.GetAddressBytes()[0] == 0)
 				{
 					if (device.Address.GetAddressBytes()[0] == 0)
 					{
@@ -1532,7 +1543,7 @@ namespace DeviceInstaller
 					device.Address = device.IPAddress;
 				}
 
-				this.statusBarPanel1.Text = "Searching for device at " + addrstr;
+				SetStatusText("Searching for device at " + addrstr);
 
 				// The count starts at 1 and the test is count++ < 25, so there are at most 24
 				// attempts, one second apart. A cancel breaks out early with the count below 25,
@@ -1541,20 +1552,20 @@ namespace DeviceInstaller
 				{
 					if (m_cancelAllPings)
 					{
-						statusBarPanel1.Text = "Cancelling Search";
+						SetStatusText("Cancelling Search");
 						break;
 					}
 					reachable = Lormerio.Net.Ping.IsHostReachable(addrstr);
 					if (m_cancelAllPings)
 					{
-						statusBarPanel1.Text = "Cancelling Search";
+						SetStatusText("Cancelling Search");
 						break;
 					}
 
 					if (reachable)
 					{
 						device.OnlineStatus = OnlineStatus.Online;
-						this.statusBarPanel1.Text = "Device at " + addrstr + " was found!";
+						SetStatusText("Device at " + addrstr + " was found!");
 						// The tools and the row change on the UI thread.
 						BeginInvoke((MethodInvoker)delegate { UpdateToolAndMenu(device, true, true); UpdateDevice(device, false); });
 						break;
@@ -1567,17 +1578,26 @@ namespace DeviceInstaller
 				// Display a message if a device was not found at the IP Address
 				if (device.m_pingCount >= count)
 				{
-					this.statusBarPanel1.Text = "Device at " + addrstr + " was not found!";
+					SetStatusText("Device at " + addrstr + " was not found!");
 				}
 			}
 			catch
 			{
-				this.statusBarPanel1.Text = "Ready";
+				SetStatusText("Ready");
 			}
 
 			// Resetting to 0 lets a later selection ping this device again. The early returns
 			// above reset it themselves.
 			device.m_pingCount = 0;
+		}
+
+		// The ping thread's texts are set on the UI thread.
+		private void SetStatusText(string text)
+		{
+			if (InvokeRequired)
+				BeginInvoke((MethodInvoker)delegate { statusBarPanel1.Text = text; });
+			else
+				statusBarPanel1.Text = text;
 		}
 
 		private void listView1_SelectedIndexChanged(object sender, System.EventArgs e)
@@ -1811,7 +1831,7 @@ namespace DeviceInstaller
 				ListViewItem item = (ListViewItem)e.Current;
 				Device device = (Device)item.Tag;
 				if (device.Address != null &&
-					device.Address == addr)
+					device.Address.Equals(addr))
 				{
 					return item;
 				}
@@ -2083,14 +2103,13 @@ namespace DeviceInstaller
 
 		private void StartConfig(TaskGroup group)
 		{
-			// Devices are read back from the current selection by position. The selection must
-			// still be the one Config used to build the group, or the devices and count will not
-			// match.
+			// The devices are those of the group's tasks, that is of the selection Config used,
+			// even if the selection has changed since.
 			int count = group.Tasks.Length;
 			Device[] devices = new Device[count];
 			for (int i = 0; i < count; i++)
 			{
-				devices[i] = (Device)listView1.SelectedItems[i].Tag;
+				devices[i] = group.Tasks[i].Device;
 			}
 			XTool.FormConfigure frmConfigure = new XTool.FormConfigure(devices, m_worker, this);
 			DialogResult result = frmConfigure.ShowDialog(this);
@@ -2212,12 +2231,17 @@ namespace DeviceInstaller
 				{
 					return;
 				}
-				// Port 443 switches the scheme to https. No port number is ever added to the URL.
+				// Port 443 switches the scheme to https. A port other than 80 or 443 is added to
+				// the URL.
 				if (selected.WebPort == 443)
 				{
 					s = "https://";
 				}
 				s = s + selected.Address;
+				if (selected.WebPort != 80 && selected.WebPort != 443)
+				{
+					s = s + ":" + selected.WebPort;
+				}
  			}
 			ProcessStartInfo sInfo = new ProcessStartInfo(s);
 			sInfo.UseShellExecute = true;
@@ -2389,8 +2413,10 @@ namespace DeviceInstaller
 				// 85 and step by 12. On a page 1100 units high, 81 rows print and the rest are
 				// dropped.
 				if(y > e.PageBounds.Bottom - 50)
-					return;
+					break;
 			}
+			header.Dispose();
+			normal.Dispose();
 		}
 
 		private void printDocument1_PrintPage(object sender, System.Drawing.Printing.PrintPageEventArgs e)
@@ -2401,6 +2427,7 @@ namespace DeviceInstaller
 			{
 				Pen p = new Pen(Color.Black);
 				e.Graphics.DrawRectangle(p, rect);
+				p.Dispose();
 				PrintListView(listView1, e);
 			}
 			catch (Exception ex)
@@ -2670,10 +2697,10 @@ namespace DeviceInstaller
 							"IP Address needs to be set");
 					}
 				}
-				else
+				else if (search.AddNew)
 				{
-					// A search with no results clears the whole list, even when it was queued only
-					// to refresh existing rows.
+					// A search with no results clears the whole list; one queued only to refresh
+					// existing rows leaves it.
 					foreach (ListViewItem lvi in new ArrayList(listView1.Items))
 					{
 						lvi.Remove();
@@ -2782,7 +2809,7 @@ namespace DeviceInstaller
 				if ((assignment.IPAddress == null) ||
 					(ipAddr == 0) ||
 					(((ipAddr & 0x00070000)>0) && ((ipAddr & 0xFFF8FFFF)==0)) ||
-					(ipAddr & 0x000000A9)==0xA9)
+					(ipAddr & 0x000000FF)==0xA9)
 				{
 					// Look for rebooted device
 					int count = 1;

@@ -154,6 +154,8 @@ namespace XTool
 			timer.Interval = 1000;
 			timer.Tick += new EventHandler(TimerOnModified6);
 			timer.Start();
+			// Released with the dialog, which is not shown again.
+			Closed += delegate { timer.Dispose(); };
 		}
 
 		internal void updateListViewPort()

@@ -1,6 +1,6 @@
 // Stand-in for the network device servers that the Lormerio library talks to (not real firmware):
 // it plays one or more devices, each at its own loopback address, answering what the library sends
-// (see the notes at the top of 001_Lormerio/src/Platforms/DeviceFinder.cs), and prints one line per
+// (see the notes at the top of Lormerio/src/Platforms/DeviceFinder.cs), and prints one line per
 // message handled. Loopback only: every address must be 127.x, and nothing is sent anywhere else.
 //
 // Usage: mono DeviceStandIn.exe --device KIND,ADDRESS,HARDWARE[,A,B] ... [--broadcast ADDRESS] ...

@@ -30,7 +30,6 @@ namespace Lormerio.IO
 			m_flowControl = FlowControl.None;
 
 			Open();
-			return;
 		}
 
 		/// <summary>
@@ -75,7 +74,7 @@ namespace Lormerio.IO
 		{
 			int read = m_handle.Read(count);
 			for(int i = 0; i < read; i++)
-			    buffer[offset + i] = (byte)m_handle.InputStream[i];
+			    buffer[offset + i] = m_handle.InputStream[i];
 
 			return read;
 		}
@@ -98,7 +97,7 @@ namespace Lormerio.IO
 		{
 			if (m_handle.Read(1) < 1)
 				return -1;
-			return (int)m_handle.InputStream[0];
+			return m_handle.InputStream[0];
 		}
 
 		public override void WriteByte(byte val)
@@ -118,7 +117,7 @@ namespace Lormerio.IO
 			return 0;
 		}
 
-		public override void SetLength(long len) { return; }
+		public override void SetLength(long len) { }
 		
         public override void Close() 
 		{ 

@@ -12,7 +12,7 @@ namespace Lormerio.Installer
 		/// </summary>
 		None = 0,
 		/// <summary>
-		/// FlashPartiition
+		/// FlashPartition
 		/// </summary>
 		FlashPartition,
 		/// <summary>

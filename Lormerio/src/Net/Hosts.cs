@@ -47,7 +47,7 @@ namespace Lormerio.Net
 				m_host = value;
                 // CobOS devices track this change in their own flag as well as through
                 // SetModified.
-                if (typeof(Platforms.CobOS.Device).IsInstanceOfType(m_device))
+                if (m_device is Platforms.CobOS.Device)
                     ((Platforms.CobOS.Device)m_device).m_modified3 = true;
 
                 m_device.SetModified(3, "Host");
@@ -64,7 +64,7 @@ namespace Lormerio.Net
 			// Port changes do not mark the device modified, unlike Host.
 			set
 			{
-                m_port = (int)value;
+                m_port = value;
 			}
 		}
 	}
@@ -80,9 +80,9 @@ namespace Lormerio.Net
 			}
 		}
 
-		public void Add(HostListEntry port)
+		public void Add(HostListEntry entry)
 		{
-			InnerList.Add(port);
+			InnerList.Add(entry);
 		}
 	}
 }

@@ -665,8 +665,7 @@ namespace Lormerio.Platforms
 			{
 				if(m_tasks[m_step] != null)
 				{
-					Task tk = m_tasks[m_step];
-					tk.Run();
+					m_tasks[m_step].Run();
 				}
 				OnProgress?.Invoke(this, new ProgressEventArgs(m_step, m_tasks.Length));
 				m_step += 1;
@@ -838,7 +837,7 @@ namespace Lormerio.Platforms
 		/// </summary>
 		public override void Run()
 		{
-			m_object = m_finder.FindDevice( m_ipaddr );
+			m_result = m_finder.FindDevice( m_ipaddr );
 		}
 
 		#endregion
@@ -858,7 +857,7 @@ namespace Lormerio.Platforms
 		/// </summary>
 		public Device SearchResult
 		{
-			get { return m_object; }
+			get { return m_result; }
 		}
 
 		#endregion
@@ -867,7 +866,7 @@ namespace Lormerio.Platforms
 
 		DeviceFinder m_finder;
 		IPAddress    m_ipaddr;
-		Device m_object;
+		Device m_result;
 		#endregion
 	}
 
@@ -931,7 +930,7 @@ namespace Lormerio.Platforms
 		/// </summary>
 		public override void Run()
 		{
-			m_objects = m_finder.FindLocalDevices();
+			m_results = m_finder.FindLocalDevices();
 		}
 
 		#endregion
@@ -943,7 +942,7 @@ namespace Lormerio.Platforms
 		/// </summary>
 		public Device[] SearchResults
 		{
-			get{ return m_objects; }
+			get{ return m_results; }
 		}
 
 		/// <summary>
@@ -959,7 +958,7 @@ namespace Lormerio.Platforms
 		#region Members
 
 		DeviceFinder m_finder;
-		Device[]  m_objects;
+		Device[]  m_results;
 		bool      m_addNew;
 		#endregion
     }
@@ -1335,8 +1334,8 @@ namespace Lormerio.Platforms
 		/// </summary>
 		public override void Run()
 		{
-			// Discovery port 30718 is used both to bind and as the broadcast target.
-			System.Net.Sockets.Socket socket = m_finder.CreateSocket(30718);
+			// The discovery port is used both to bind and as the broadcast target.
+			System.Net.Sockets.Socket socket = m_finder.CreateSocket(DeviceFinder.Port);
 
 			byte[] data = new byte[20];
 			data[0] = 0;
@@ -1365,7 +1364,7 @@ namespace Lormerio.Platforms
 			data[19] = (byte)((m_ipAddress.Address>>24) & 0xff);
 
 			IPAddress broadcast = m_finder.GetBroadcastAddress();
-			EndPoint endPoint = new IPEndPoint(broadcast, 30718);
+			EndPoint endPoint = new IPEndPoint(broadcast, DeviceFinder.Port);
 			socket.SendTo(data, endPoint);
 		}
 
@@ -1498,7 +1497,7 @@ namespace Lormerio.Platforms
 					letter = 0;
 					int index = 0;
 
-					char[] str = new char[256];
+					char[] versionReply = new char[256];
 					ser.WriteString("vers\n");
 					// Collects the version reply until at least 15 characters are stored; a read
 					// that fails stores nothing, and characters past the 256th are not kept.
@@ -1515,9 +1514,9 @@ namespace Lormerio.Platforms
 						{
 							continue;
 						}
-						if (letter != '$' && index < str.Length)
+						if (letter != '$' && index < versionReply.Length)
 						{
-							str[index++] = (char) letter;
+							versionReply[index++] = (char) letter;
 						}
 					}
 					while (letter != '$')
@@ -1689,7 +1688,7 @@ namespace Lormerio.Platforms
 				for (int j = 0; j < 1024; j++)
 				{
 					int b = buffer[3 + j];
-					crc ^= (int) (b << 8);
+					crc ^= b << 8;
 					for (i = 0; i < 8; i++)
 					{
 						if ((crc & 32768) != 0)
@@ -1796,7 +1795,7 @@ namespace Lormerio.Platforms
 
 			chksum += hiOffset;
 			chksum += loOffset;
-			chksum += ( byte )recordType;
+			chksum += recordType;
 
             for (int i = 0; i < data.Length; i++)
             {
@@ -1820,14 +1819,14 @@ namespace Lormerio.Platforms
 		/// Writes a ELAR record to the hex format stream.
 		/// </summary>
 		/// <param name="target">Target hex format stream.</param>
-		/// <param name="Record">The record to write.</param>
-		private void WriteHexLineELAR(Stream target, int Record)
+		/// <param name="segment">The upper 16 address bits to write.</param>
+		private void WriteHexLineELAR(Stream target, int segment)
 		{
 			byte[] rec = new byte[2];
 
-			// Type 4 record carrying the upper 16 address bits, Record, high byte first.
-			rec[0] = (byte) (Record >> 8);
-			rec[1] = (byte) (Record >> 0);
+			// Type 4 record carrying the upper 16 address bits, segment, high byte first.
+			rec[0] = (byte) (segment >> 8);
+			rec[1] = (byte) (segment >> 0);
 			WriteHexLine(target, 0, 4 ,rec);
 		}
 
@@ -1842,7 +1841,7 @@ namespace Lormerio.Platforms
 		/// <param name="offset">The offset to begin writing to the destination steam.</param>
 		public void BinToHex(Stream target, Stream source, int offset)
 		{
-			int Record = 0x0000;
+			int segment = 0x0000;
 			// offset is only added to the first segment; later segments start at 0.
 			int address = offset;
 			source.Position = 0;
@@ -1852,7 +1851,7 @@ namespace Lormerio.Platforms
 			// shorter line and ends the loop.
 			while(count == 0x20)
 			{
-				WriteHexLineELAR(target, Record);
+				WriteHexLineELAR(target, segment);
 				while (count == 0x20 && address < 65536)
 				{
 					byte[] line = new byte[0x20];
@@ -1865,11 +1864,11 @@ namespace Lormerio.Platforms
 					}
                 }
 				// After 64 KB of data the address restarts at 0 and the next pass writes a new
-				// extended record with Record increased by one.
+				// extended record with segment increased by one.
 				if (address >= 65536)
 				{
 					address = 0;
-					Record += 1;
+					segment += 1;
 				}
 			}
 		}

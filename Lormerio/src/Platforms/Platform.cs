@@ -63,7 +63,7 @@ namespace Lormerio.Platforms
 		internal bool m_readonly;
 
 		public CustomPropertyDescriptor(System.ComponentModel.PropertyDescriptor pd) 
-			: base((MemberDescriptor)pd)
+			: base(pd)
 		{
 			m_pd = pd;
 			m_readonly = false;

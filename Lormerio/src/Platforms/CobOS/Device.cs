@@ -557,7 +557,7 @@ namespace Lormerio.Platforms.CobOS
 		public override void
 		GetConfiguration()
 		{
-			Stream stream = GetConfigurationRecord((byte)0xF8);			// Read the network configuration
+			Stream stream = GetConfigurationRecord(0xF8);			// Read the network configuration
 			if (stream == null)
 			{
 				return;
@@ -566,7 +566,7 @@ namespace Lormerio.Platforms.CobOS
 
 			if (m_firmwareType.ID[0] == 'X')
 			{
-				stream = GetConfigurationRecord((byte)0xE3);			// Read the host list configuration
+				stream = GetConfigurationRecord(0xE3);			// Read the host list configuration
 				if (stream != null)
 				{
 					LoadConfiguration3(stream);
@@ -582,8 +582,8 @@ namespace Lormerio.Platforms.CobOS
 		public Stream
 		GetConfigurationRecord(byte command)
 		{
-			Socket socket = m_finder.CreateSocket(30718);
-			EndPoint endPoint = new IPEndPoint(m_ipAddress, 30718);
+			Socket socket = m_finder.CreateSocket(DeviceFinder.Port);
+			EndPoint endPoint = new IPEndPoint(m_ipAddress, DeviceFinder.Port);
 
 			for (int retries = 1; retries > 0; retries--)
 			{
@@ -623,7 +623,7 @@ namespace Lormerio.Platforms.CobOS
 			{
 				MemoryStream stream = new MemoryStream();
 				SaveConfiguration0(stream);
-				SetConfigurationRecord((byte)0xFD, stream);
+				SetConfigurationRecord(0xFD, stream);
 				m_modified0 = false;
 				return 10;
 			}
@@ -631,7 +631,7 @@ namespace Lormerio.Platforms.CobOS
 			{
 				MemoryStream stream = new MemoryStream();
 				SaveConfiguration1(stream);
-				SetConfigurationRecord((byte)0xC1, stream);
+				SetConfigurationRecord(0xC1, stream);
 				m_modified1 = false;
 				return 10;
 			}
@@ -639,7 +639,7 @@ namespace Lormerio.Platforms.CobOS
 			{
 				MemoryStream stream = new MemoryStream();
 				SaveConfiguration3(stream);
-				SetConfigurationRecord((byte)0xC3, stream);
+				SetConfigurationRecord(0xC3, stream);
 				m_modified3 = false;
 				return 10;
 			}
@@ -652,8 +652,8 @@ namespace Lormerio.Platforms.CobOS
 		SetConfigurationRecord(byte command, Stream stream)
 		{
 			stream.Position = 0;
-			Socket socket = m_finder.CreateSocket(30718);
-			EndPoint endPoint = new IPEndPoint(m_ipAddress, 30718);
+			Socket socket = m_finder.CreateSocket(DeviceFinder.Port);
+			EndPoint endPoint = new IPEndPoint(m_ipAddress, DeviceFinder.Port);
 
 			byte[] request = new byte[4 + stream.Length];
 			request[0] = 0;
@@ -690,7 +690,7 @@ namespace Lormerio.Platforms.CobOS
 		#region Web page archives
 
 		private void
-		CobFile(FileInfo fileinfo)
+		AddCobFile(FileInfo fileinfo)
 		{
 			CobFile file = new CobFile();
 			file.m_fileInfo = fileinfo;

@@ -123,7 +123,7 @@ namespace Lormerio.Platforms.CobOS
 				case StopBits._1: byte0 |= (1 << 6); break;
 				case StopBits._2: byte0 |= (3 << 6); break;
 			}
-			bw.Write((Byte) byte0);
+			bw.Write(byte0);
 
 			// The baud codes do not follow speed order: the rates from 38400 down to 300 take
 			// codes 0-7, and the faster rates take 8-10. An unlisted rate writes code 0, the same
@@ -143,7 +143,7 @@ namespace Lormerio.Platforms.CobOS
 				case BaudRate._57600: byte1 = 9; break;
 				case BaudRate._230400: byte1 = 10; break;
 			}
-			bw.Write((Byte) byte1);
+			bw.Write(byte1);
 
 			// The code 5 for XonXoffPassCharactersToHost is not next to the others. An unlisted
 			// value writes 0, the same as None.
@@ -155,9 +155,9 @@ namespace Lormerio.Platforms.CobOS
 				case FlowControl.CtsRts: byte2 = 2; break;
 				case FlowControl.XonXoffPassCharactersToHost: byte2 = 5; break;
 			}
-			bw.Write((Byte) byte2);
+			bw.Write(byte2);
 
-			bw.Write((Byte) m_reserved19);
+			bw.Write(m_reserved19);
 
 			// Both ports are truncated to 16 bits, so a value above 65535 wraps. BinaryWriter
 			// writes them little-endian.
@@ -250,13 +250,13 @@ namespace Lormerio.Platforms.CobOS
 						break;
 				}
 			}
-			bw.Write((Byte) byte20);
+			bw.Write(byte20);
 
 			// This one offset holds either the datagram type or the connection flag byte,
 			// depending on datagram mode. The block size is the same either way.
 			if (m_datagramMode == true)
 			{
-				bw.Write((Byte) m_datagramType);
+				bw.Write(m_datagramType);
 			}
 			else
 			{
@@ -281,8 +281,8 @@ namespace Lormerio.Platforms.CobOS
 			bw.Write((Byte) m_inactivityTimeout.Minutes);
 			bw.Write((Byte) m_inactivityTimeout.Seconds);
 
-			bw.Write((Byte) m_sendChar01);
-			bw.Write((Byte) m_sendChar02);
+			bw.Write(m_sendChar01);
+			bw.Write(m_sendChar02);
 
 			// The low bits (0-2) hold output flushing and bits 4-6 hold input flushing. Bit 7 is
 			// the packing enable and has nothing to do with flushing.
@@ -552,9 +552,6 @@ namespace Lormerio.Platforms.CobOS
 							return false;
 
 						if (pd.Name == "DisconnectWithEOT")
-							return false;
-
-						if (pd.Name == "UseHostList")
 							return false;
 					}
 

@@ -61,11 +61,11 @@ namespace Lormerio.Platforms.DSTniOS
 			// One byte packs several settings: bits 0-1 are the protocol, bits 2-3 the data bits, bits
 			// 4-5 the parity and bits 6-7 the stop bits. For example, 0x4C gives RS232, 8 data
 			// bits, no parity and 1 stop bit.
-			byte value = reader.ReadByte();
-			byte protocol = (byte)(value & 0x03);
-			byte databits = (byte)(value & 0x0C);
-			byte parity = (byte)(value & 0x30);
-			byte stopbits = (byte)(value & 0xC0);
+			byte format = reader.ReadByte();
+			byte protocol = (byte)(format & 0x03);
+			byte databits = (byte)(format & 0x0C);
+			byte parity = (byte)(format & 0x30);
+			byte stopbits = (byte)(format & 0xC0);
 
 			switch (protocol)
 			{
@@ -293,9 +293,9 @@ namespace Lormerio.Platforms.DSTniOS
 		}
 
 		///<exclude/>
-		public void Add(IPSecurityEntry port)
+		public void Add(IPSecurityEntry entry)
 		{
-			InnerList.Add(port);
+			InnerList.Add(entry);
 		}
 	}
 }

@@ -155,15 +155,13 @@ namespace Lormerio.Platforms.XNet
 		/// <summary>
 		/// Requests individual configuration information from the device.
 		/// </summary>
-		/// <param name="command">The command line.</param>
+		/// <param name="command">The command byte.</param>
 		/// <returns>The stream containing the configuration record.</returns>
 		public Stream GetConfigurationRecord(byte command)
 		{
-			MemoryStream stream = null;
+			Socket socket = m_finder.CreateSocket(DeviceFinder.Port);
 
-			Socket socket = m_finder.CreateSocket(30718);
-
-			EndPoint endPoint = new IPEndPoint(m_ipAddress, 30718);
+			EndPoint endPoint = new IPEndPoint(m_ipAddress, DeviceFinder.Port);
 
 			// Starts at 1, so the request is sent only once.
 			int retries = 1;
@@ -186,7 +184,7 @@ namespace Lormerio.Platforms.XNet
 					{
 						// The four-byte header is dropped; the stream shares buffer, so its
 						// contents are not copied.
-						stream = new MemoryStream(buffer, 4, length-4, false, true);
+						MemoryStream stream = new MemoryStream(buffer, 4, length-4, false, true);
 						OnlineStatus = OnlineStatus.Online;
 						return stream;
 					}
@@ -212,17 +210,17 @@ namespace Lormerio.Platforms.XNet
 				// First field is the device's IP address; it is skipped here, and the current
 				// address is kept.
 				reader.ReadUInt32();
-				m_reserved            = (byte)       reader.ReadByte();
-				m_flag                = (byte)       reader.ReadByte();
-				byte hostbits         = (byte)       reader.ReadByte();
+				m_reserved            = reader.ReadByte();
+				m_flag                = reader.ReadByte();
+				byte hostbits         = reader.ReadByte();
 				m_subnet              = SubnetConverter.GetSubnetAddress(m_ipAddress, hostbits);
-				m_tcpKeepalive        = (byte)       reader.ReadByte();
-				m_password            = (string)     ReadString(stream, 4);
-				m_gateway             = new IPAddress((Int64)reader.ReadUInt32());
+				m_tcpKeepalive        = reader.ReadByte();
+				m_password            = ReadString(stream, 4);
+				m_gateway             = new IPAddress(reader.ReadUInt32());
 				// m_filler must already hold 96 bytes; SaveConfiguration0 writes it back
 				// unchanged.
 				reader.Read(m_filler, 0, 96);
-				m_dhcpDeviceName      = (string)     ReadString(stream, 8);
+				m_dhcpDeviceName      = ReadString(stream, 8);
 			}
 			catch(Exception e)
 			{
@@ -247,11 +245,11 @@ namespace Lormerio.Platforms.XNet
 			// Field order and widths must match LoadConfiguration0 exactly so the device gets the
 			// same layout it sent.
 			writer.Write((uint)     m_ipAddress.Address);
-			writer.Write((byte)     m_reserved);
-			writer.Write((byte)     m_flag);
+			writer.Write(m_reserved);
+			writer.Write(m_flag);
 			byte hostbits =		   SubnetConverter.GetHostBits(m_ipAddress, m_subnet);
-			writer.Write((byte)     hostbits);
-			writer.Write((byte)     m_tcpKeepalive);
+			writer.Write(hostbits);
+			writer.Write(m_tcpKeepalive);
 			WriteString(stream,     m_password, 4);
 			writer.Write((uint)     m_gateway.Address);
 			writer.Write(m_filler, 0, 96);
@@ -265,13 +263,13 @@ namespace Lormerio.Platforms.XNet
 		/// <summary>
 		/// Transfers a configuration record to the device.
 		/// </summary>
-		/// <param name="command">The command line.</param>
+		/// <param name="command">The command byte.</param>
 		/// <param name="stream">The data stream to write.</param>
 		public void SetConfigurationRecord(byte command, Stream stream)
 		{
 			stream.Position = 0;
-			Socket socket = m_finder.CreateSocket(30718);
-			EndPoint endPoint = new IPEndPoint(m_ipAddress, 30718);
+			Socket socket = m_finder.CreateSocket(DeviceFinder.Port);
+			EndPoint endPoint = new IPEndPoint(m_ipAddress, DeviceFinder.Port);
 
 			byte[] data = new byte[4+stream.Length];
 			data[0] = 0;
@@ -293,8 +291,8 @@ namespace Lormerio.Platforms.XNet
 						return;
 					// Acknowledgement is 0xB0 combined with the low nibble of the command; for
 					// command 250 that is 0xBA.
-					byte response = (byte)(176 | ( command & 0xf ));
-					if (buffer[3] == response)
+					byte acknowledge = (byte)(176 | ( command & 0xf ));
+					if (buffer[3] == acknowledge)
                         return;
 				}
             }
@@ -306,7 +304,7 @@ namespace Lormerio.Platforms.XNet
 
 		#endregion
 
-		#region Overidden Properties
+		#region Overridden Properties
 		#region Gateway
 
 		/// <summary>

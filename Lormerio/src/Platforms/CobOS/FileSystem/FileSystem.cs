@@ -181,12 +181,12 @@ namespace Lormerio.Platforms.CobOS.FileSystem
 
 		public void Load()
 		{
-			IEnumerator flenum = m_partitions.GetEnumerator();
+			IEnumerator partitions = m_partitions.GetEnumerator();
 			int count = 0;
 
-			while(flenum.MoveNext())
+			while(partitions.MoveNext())
 			{
-				Archive partition = (Archive)flenum.Current;
+				Archive partition = (Archive)partitions.Current;
 				count++;
 
 				// Partition names are 1-based: WEB1 for the first.
@@ -206,8 +206,8 @@ namespace Lormerio.Platforms.CobOS.FileSystem
 		public static InstallationItem [] CreateFilePartitions(Lormerio.Installer.File[] files)
 		{
 
-			/// determine type by loading the web files into memory and see how large the bundle is
-			/// once file reaches index 62k, move to next array
+			// determine type by loading the web files into memory and see how large the bundle is
+			// once file reaches index 62k, move to next array
 			ArrayList fileLists = new ArrayList();
                     
 			ArrayList fileList = null;
@@ -217,24 +217,24 @@ namespace Lormerio.Platforms.CobOS.FileSystem
 				// load web from file
 				Lormerio.Installer.File webfile = files[i];
 
-				/// create file memory stream
+				// create file memory stream
 				MemoryStream webfilestream = new MemoryStream();
 
-				/// try to get content type
-				RegistryKey k = Registry.ClassesRoot.OpenSubKey(Path.GetExtension(webfile.Path));
+				// try to get content type
+				RegistryKey key = Registry.ClassesRoot.OpenSubKey(Path.GetExtension(webfile.Path));
 
-				/// set content type (if available)
-				if (k != null)
+				// set content type (if available)
+				if (key != null)
 				{
-					/// get MIME value
-					string smime = (string)k.GetValue("Content Type");
-					k.Close();
+					// get MIME value
+					string mimeType = (string)key.GetValue("Content Type");
+					key.Close();
 
-					/// set content type (if available)
-					if (smime != null)
+					// set content type (if available)
+					if (mimeType != null)
 					{
-						/// write header
-						string header = "HTTP/1.1 200\r\n" + "Content-type: " + smime + "\r\n\r\n";
+						// write header
+						string header = "HTTP/1.1 200\r\n" + "Content-type: " + mimeType + "\r\n\r\n";
 						// The writer is not flushed explicitly before the next write goes directly
 						// to the stream.
 						BinaryWriter writer = new BinaryWriter(webfilestream);
@@ -266,14 +266,14 @@ namespace Lormerio.Platforms.CobOS.FileSystem
 			int partitionIndex = 0;
 			ArrayList partitions = new ArrayList();
 
-			foreach(ArrayList files2 in fileLists)
+			foreach(ArrayList partitionFiles in fileLists)
 			{
 				// Data offsets start after the 4-byte signature and the 1-byte terminator, plus
 				// all header entries; e.g. two files with 5-character paths give 5 + 12 + 12 = 29.
 				int offset = 5;
 
 				// first calculate the header size as it will offset our other writing
-				foreach(Lormerio.Installer.File file in files2)
+				foreach(Lormerio.Installer.File file in partitionFiles)
 				    offset += file.Path.Length + 7;
 
 				// create a dummy file
@@ -285,9 +285,9 @@ namespace Lormerio.Platforms.CobOS.FileSystem
 				writer.Write('B');
 				writer.Write('1');
 
-				foreach(Lormerio.Installer.File file in files2)
+				foreach(Lormerio.Installer.File file in partitionFiles)
 				{
-					/// write headers
+					// write headers
 					writer.Write((byte)file.Path.Length);
 					// Size is truncated to 16 bits, which the 65531 limit keeps in range.
 					writer.Write((ushort)file.Size);
@@ -296,10 +296,10 @@ namespace Lormerio.Platforms.CobOS.FileSystem
 					offset += file.Data.Length;
 				}
 
-				/// terminate
+				// terminate
 				writer.Write((byte)0);
 
-				foreach(Lormerio.Installer.File file in files2)
+				foreach(Lormerio.Installer.File file in partitionFiles)
 				{
 					writer.Write(file.Data);
 				}

@@ -67,11 +67,11 @@ namespace Lormerio.Platforms.CobOS.XPort
 			m_message = m_device.ReadString(stream, 24);
 
 			byte priority = reader.ReadByte();
-			// Only 0x01 maps to High; any other byte loads as Low, so an unknown value is
+			// Only High's value maps to High; any other byte loads as Low, so an unknown value is
 			// rewritten on the next save.
 			switch (priority)
 			{
-				case 0x01:
+				case (byte)EmailTriggerPriority.High:
 					m_priority = EmailTriggerPriority.High;
 					break;
 				default:
@@ -141,7 +141,7 @@ namespace Lormerio.Platforms.CobOS.XPort
 			// one zero terminator fits.
 			m_device.WriteString(stream, m_message, 24);
 
-			// Writes the raw enum value, so a reload maps it back to High only if High equals 1.
+			// Writes the raw enum value, which LoadConfiguration maps back.
 			writer.Write((byte)m_priority);
 			writer.Write(m_minInterval);
 			writer.Write(m_maxInterval);

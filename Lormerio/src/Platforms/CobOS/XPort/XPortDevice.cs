@@ -48,7 +48,7 @@ namespace Lormerio.Platforms.CobOS.XPort
 		private EmailRecipient[] m_emailRecipients;
 
 		internal bool			m_modified5;		// Email Event Notification
-		internal bool			m_modified6;		// Internal notification places
+		internal bool			m_modified6;		// Email triggers
 		internal bool			m_modified7;		// OEM-Configurable Pins
 		
 		#region Device Discovery
@@ -218,7 +218,7 @@ namespace Lormerio.Platforms.CobOS.XPort
 			stream.Read(m_blank, 0, 110);
 
 			byte io = (byte)stream.ReadByte();
-			if (io == 0x01)
+			if (io == (byte)UserIO.ActiveHigh)
 			{
 				m_userIO = UserIO.ActiveHigh;
 			}
@@ -263,19 +263,19 @@ namespace Lormerio.Platforms.CobOS.XPort
 		{
 			base.GetConfiguration();
 
-			Stream stream =  GetConfigurationRecord((byte)0xE5);			// Read the Email Record configuration
+			Stream stream =  GetConfigurationRecord(0xE5);			// Read the Email Record configuration
 			if (stream != null)
 			{
 				LoadConfiguration5(stream);
 			}
 
-			stream =  GetConfigurationRecord((byte)0xE6);			// Read the Email Record configuration
+			stream =  GetConfigurationRecord(0xE6);			// Read the email trigger configuration
 			if (stream != null)
 			{
 				LoadConfiguration6(stream);
 			}
 
-			stream =  GetConfigurationRecord((byte)0xE7);			// Read the configurable pin configuration
+			stream =  GetConfigurationRecord(0xE7);			// Read the configurable pin configuration
 			if (stream != null)
 			{
 				LoadConfiguration7(stream);
@@ -296,7 +296,7 @@ namespace Lormerio.Platforms.CobOS.XPort
 			{
 				Stream stream = new MemoryStream();
 				SaveConfiguration5(stream);
-				SetConfigurationRecord((byte)0xC5, stream);
+				SetConfigurationRecord(0xC5, stream);
 				m_modified5 = false;
 				return 10;
 			}
@@ -304,7 +304,7 @@ namespace Lormerio.Platforms.CobOS.XPort
 			{
 				Stream stream = new MemoryStream();
 				SaveConfiguration6(stream);
-				SetConfigurationRecord((byte)0xC6, stream);
+				SetConfigurationRecord(0xC6, stream);
 				m_modified6 = false;
 				return 10;
 			}
@@ -312,7 +312,7 @@ namespace Lormerio.Platforms.CobOS.XPort
 			{
 				Stream stream = new MemoryStream();
 				SaveConfiguration7(stream);
-				SetConfigurationRecord((byte)0xC7, stream);
+				SetConfigurationRecord(0xC7, stream);
 				m_modified7 = false;
 				return 10;
 			}

@@ -38,7 +38,7 @@ namespace Lormerio
 			{
 				while(m_data[versionBeginsAt]!=0x00)
 				{
-					length = (int)m_data[versionBeginsAt];
+					length = m_data[versionBeginsAt];
 					System.Text.StringBuilder str = new System.Text.StringBuilder(length);
 					for(int i=0;i<length;i++)
 						str.Append((char)m_data[versionBeginsAt+7+i]);

@@ -66,7 +66,7 @@ namespace DeviceInstaller
 		private System.Windows.Forms.ToolBarButton toolBarButtonManage;
 		private System.Windows.Forms.OpenFileDialog openFileDialogOpen;
 		private System.Windows.Forms.SaveFileDialog saveFileDialogSaveAs;
-		private ListViewColumnSorter m_objComparer;
+		private ListViewColumnSorter m_columnSorter;
 		private string m_filepath;
 		private string m_appname;
 		private System.Windows.Forms.StatusBar statusBar1;
@@ -216,7 +216,7 @@ namespace DeviceInstaller
 			}
 			// Create an instance of a ListView column sorter and assign it 
 			// to the ListView.
-			listView1.ListViewItemSorter = m_objComparer = new ListViewColumnSorter();
+			listView1.ListViewItemSorter = m_columnSorter = new ListViewColumnSorter();
 			// The base title is captured before any file name is added, and UpdateWindowTitle
 			// rebuilds from it.
 			m_appname = Text;
@@ -1406,8 +1406,7 @@ namespace DeviceInstaller
 		public static string GetAppName()
 		{	
 			string path = AppDomain.CurrentDomain.SetupInformation.ApplicationBase;
-			string p = path;
-			string[] directories = p.Split('\\', '/');
+			string[] directories = path.Split('\\', '/');
 			// ApplicationBase ends with a separator, so the last split element is empty and
 			// Length-2 is the program's folder. For example, "C:\Tools\XTool\" gives "XTool".
 			string target = directories[directories.Length-2];
@@ -1420,17 +1419,17 @@ namespace DeviceInstaller
 			return target;
 		}
 
-		public void UpdateToolAndMenu(Device device, bool enableStatus, bool IPAssignEnabled)
+		public void UpdateToolAndMenu(Device device, bool enableStatus, bool ipAssignEnabled)
 		{
 			// Disable the assign button if we are showing the status so it cannot be selected
-			toolBar1.Buttons[1].Visible = IPAssignEnabled;
-			menuItemAssign.Enabled = IPAssignEnabled;
+			toolBar1.Buttons[1].Visible = ipAssignEnabled;
+			menuItemAssign.Enabled = ipAssignEnabled;
 
 			if (device != null)
 			{
 				// The assign flag is also stored on the device, because the ping thread refuses
 				// devices whose CanAssign is false.
-				device.CanAssign = IPAssignEnabled;
+				device.CanAssign = ipAssignEnabled;
 			}
 
 			// With status disabled, every status-dependent item is hidden and the device is not
@@ -1472,7 +1471,7 @@ namespace DeviceInstaller
 				// the mutex taken is released.
 				if (m_pingThreadMutex.WaitOne(1000, false) == true)
 				{
-					System.Threading.Thread threadd = new System.Threading.Thread(new System.Threading.ThreadStart(_PingThread));
+					System.Threading.Thread pingThread = new System.Threading.Thread(new System.Threading.ThreadStart(PingThread));
 					// The device and address choice are handed to the thread through fields, not
 					// parameters. The loop below waits until the thread has started, and only then
 					// releases the mutex, so a second launch can only overwrite these fields after
@@ -1485,7 +1484,7 @@ namespace DeviceInstaller
 					device.m_pingCount = 1;
 					m_threadStarted = false;
 					m_cancelAllPings = false;
-					threadd.Start();
+					pingThread.Start();
 					while(m_threadStarted == false)
 					{
 						System.Threading.Thread.Sleep(100);
@@ -1499,7 +1498,7 @@ namespace DeviceInstaller
 			}
 		}
 
-		private void _PingThread()
+		private void PingThread()
 		{
 			bool reachable;
 			Device device = m_pingDevice;
@@ -1607,7 +1606,7 @@ namespace DeviceInstaller
 
 		private void UpdateSelections()
 		{
-			int index = 0;
+			int invalidDevices = 0;
 			int validDevices = 0;
 			Device device = null;
 
@@ -1622,18 +1621,18 @@ namespace DeviceInstaller
 					// icon if the device has moved to another subnet since it was discovered
 					if (d.OnlineStatus != OnlineStatus.Online)
 					{
-						IPAddress baseaddressB = SubnetConverter.GetSubnetAddress(d.Address, 0);
+						IPAddress deviceMask = SubnetConverter.GetSubnetAddress(d.Address, 0);
 						if (m_finder.NetworkInterface != null &&
 							m_finder.NetworkInterface.Address != null &&
 							m_finder.NetworkInterface.Subnet != null)
 						{
-							uint baseaddr = Util.MaskIP(d.Address, baseaddressB);
-							uint localaddr = Util.MaskIP(m_finder.NetworkInterface.Address, m_finder.NetworkInterface.Subnet);
+							uint deviceNetwork = Util.MaskIP(d.Address, deviceMask);
+							uint localNetwork = Util.MaskIP(m_finder.NetworkInterface.Address, m_finder.NetworkInterface.Subnet);
 							// The masked device address is compared with the masked address of the
 							// local interface. A ping is only started for a device that appears to
 							// be on the local subnet, has a real address, and is not already being
 							// pinged.
-							if (baseaddr == localaddr && d.Address.ToString() != "0.0.0.0" && d.m_pingCount == 0)
+							if (deviceNetwork == localNetwork && d.Address.ToString() != "0.0.0.0" && d.m_pingCount == 0)
 							{
 								bool useActualAddress = true;
 								if (d.IPAddress != null && !d.Address.Equals(d.IPAddress))
@@ -1646,8 +1645,8 @@ namespace DeviceInstaller
 					}
 
 					// Only online devices with a non-zero address count as valid. Every other
-					// selected device adds to index, which keeps Configure hidden whenever any of
-					// them is selected.
+					// selected device adds to invalidDevices, which keeps Configure hidden whenever
+					// any of them is selected.
 					if (d.OnlineStatus == OnlineStatus.Online &&
 						Util.IPToUInt32(d.Address) != 0)
 					{
@@ -1655,7 +1654,7 @@ namespace DeviceInstaller
 					}
 					else
 					{
-						index++;
+						invalidDevices++;
 					}
 				}
 			}
@@ -1673,7 +1672,7 @@ namespace DeviceInstaller
 				toolBar1.Buttons[1].Visible = false;
 			}
 
-			if (validDevices >= 1 && index == 0)
+			if (validDevices >= 1 && invalidDevices == 0)
 			{
 				toolBar1.Buttons[4].Visible = true;
 			}
@@ -1844,7 +1843,7 @@ namespace DeviceInstaller
 			m_finder.UpdateLtxDocumentList(device);
 		}
 		
-		public void UpdateDevice(Device device, bool AddNew)
+		public void UpdateDevice(Device device, bool addNew)
 		{
 			ListViewItem lvi = FindItemByHardwareAddress(device.HardwareAddress);
 
@@ -1857,7 +1856,7 @@ namespace DeviceInstaller
 
 			if (lvi == null)
 			{
-				if (AddNew == false)
+				if (addNew == false)
 				{
 					return;
 				}
@@ -1940,7 +1939,7 @@ namespace DeviceInstaller
 			m_cancelAllPings = true;
 			if (m_worker.Busy)
 			{
-				processBusyWarning();
+				ShowBusyWarning();
 				return;
 			}
 			// Every row is marked NotFound so the search results can re-mark the devices still
@@ -1999,7 +1998,7 @@ namespace DeviceInstaller
 			if (listView1.SelectedItems.Count == 1)
 			{
 				Device selected = (Device)listView1.SelectedItems[0].Tag;
-				frmPing.textBoxIPAddress.Text = (selected.Address).ToString();
+				frmPing.textBoxIPAddress.Text = selected.Address.ToString();
 			}
 			frmPing.ShowDialog();
 		}
@@ -2029,17 +2028,17 @@ namespace DeviceInstaller
 				MessageBox.Show(this, ex.Message, ex.Source);
 				return;
 			}
-			string str = address.ToString();
+			string arguments = address.ToString();
 			int port;
 			// The port is appended only when it parses as an integer. Otherwise telnet.exe gets
 			// just the address.
 			if (frmTelnet.textBoxPort.Text != null && int.TryParse(frmTelnet.textBoxPort.Text.Trim(), out port))
 			{
-				str += " " + port.ToString();
+				arguments += " " + port.ToString();
 			}
 			System.Diagnostics.Process process = new System.Diagnostics.Process();
 			process.StartInfo.FileName = "telnet.exe";
-			process.StartInfo.Arguments = str;
+			process.StartInfo.Arguments = arguments;
 			process.StartInfo.ErrorDialog = true;
 			process.StartInfo.WindowStyle = ProcessWindowStyle.Normal;
 			process.Start();
@@ -2068,7 +2067,7 @@ namespace DeviceInstaller
 			form.ShowDialog(this);
 		}
 
-		private void processBusyWarning()
+		private void ShowBusyWarning()
 		{
 			MessageBox.Show(this, "There is a background process that is busy\nTry again later or cancel all tasks from the file menu.","Warning");
 		}
@@ -2078,13 +2077,12 @@ namespace DeviceInstaller
 			m_cancelAllPings = true;
 			if (m_worker.Busy)
 			{
-				processBusyWarning();
+				ShowBusyWarning();
 				return;
 			}
 			int count = listView1.SelectedItems.Count;
-			int iDeviceCount = 0;
 
-			if (count == iDeviceCount)
+			if (count == 0)
 			{
 				return;
 			}
@@ -2188,23 +2186,23 @@ namespace DeviceInstaller
 		private void listView1_ColumnClick(object sender, ColumnClickEventArgs e)
 		{
 			// Determine if clicked column is already the column that is being sorted.
-			if (e.Column == m_objComparer.SortColumn)
+			if (e.Column == m_columnSorter.SortColumn)
 			{
 				// Reverse the current sort direction for this column.
-				if (m_objComparer.Order == SortOrder.Ascending)
+				if (m_columnSorter.Order == SortOrder.Ascending)
 				{
-					m_objComparer.Order = SortOrder.Descending;
+					m_columnSorter.Order = SortOrder.Descending;
 				}
 				else
 				{
-					m_objComparer.Order = SortOrder.Ascending;
+					m_columnSorter.Order = SortOrder.Ascending;
 				}
 			}
 			else
 			{
 				// Set the column number that is to be sorted; default to ascending.
-				m_objComparer.SortColumn = e.Column;
-				m_objComparer.Order = SortOrder.Ascending;
+				m_columnSorter.SortColumn = e.Column;
+				m_columnSorter.Order = SortOrder.Ascending;
 			}
 
 			// Perform the sort with these new sort options.
@@ -2213,16 +2211,16 @@ namespace DeviceInstaller
 
 		private void ShowWebPage(object sender, System.EventArgs e)
 		{
-			string s = "http://";
+			string url = "http://";
 			if (listView1.SelectedItems.Count != 1)
 			{
 				FormManage frmManage = new FormManage();
-				DialogResult res = frmManage.ShowDialog();
-				if (res != DialogResult.OK)
+				DialogResult result = frmManage.ShowDialog();
+				if (result != DialogResult.OK)
 				{
 					return;
 				}
-				s = s + frmManage.textBox1.Text;
+				url = url + frmManage.textBox1.Text;
 			}
 			else
 			{
@@ -2235,17 +2233,17 @@ namespace DeviceInstaller
 				// the URL.
 				if (selected.WebPort == 443)
 				{
-					s = "https://";
+					url = "https://";
 				}
-				s = s + selected.Address;
+				url = url + selected.Address;
 				if (selected.WebPort != 80 && selected.WebPort != 443)
 				{
-					s = s + ":" + selected.WebPort;
+					url = url + ":" + selected.WebPort;
 				}
  			}
-			ProcessStartInfo sInfo = new ProcessStartInfo(s);
-			sInfo.UseShellExecute = true;
-			Process.Start(sInfo);
+			ProcessStartInfo startInfo = new ProcessStartInfo(url);
+			startInfo.UseShellExecute = true;
+			Process.Start(startInfo);
 		}
 
 		private void menuItemAbout_Click(object sender, System.EventArgs e)
@@ -2315,7 +2313,7 @@ namespace DeviceInstaller
 			try
 			{
 				StreamReader inputStream = new StreamReader(path);
-				string imported = inputStream.ReadLine();
+				string line = inputStream.ReadLine();
 				bool badformat = false;
 				bool oldversion = false;
 				bool notfound = false;
@@ -2323,11 +2321,11 @@ namespace DeviceInstaller
 				// One device per line with comma-separated fields, with surrounding double quotes
 				// trimmed. Only the first field, the address, is used. Each lookup runs
 				// synchronously on the UI thread.
-				while (imported != null)
+				while (line != null)
 				{
 					try
 					{
-						string[] words = imported.Split(new Char[] {','});
+						string[] words = line.Split(new Char[] {','});
 						for(int i = 0; i < words.Length; i++)
 						{
 							words[i] = words[i].Trim(new Char[] {'"'});
@@ -2359,7 +2357,7 @@ namespace DeviceInstaller
 						badformat = true;
 					}
 
-					imported = inputStream.ReadLine();
+					line = inputStream.ReadLine();
 				}
 
 				inputStream.Close();
@@ -2531,7 +2529,7 @@ namespace DeviceInstaller
 					// version, firmware type ID, an empty field, and comment. Values are not
 					// escaped. LoadFile only relies on the first field.
 					output.WriteLine("\"{0}\",\"{1}\",\"{2}\",\"{3}\",\"{4}\",\"{5}\",\"{6}\",\"{7}\"", dev.Address, dev.HardwareAddress,
-													dev.m_name, dev.m_group, (dev.FirmwareVersion), fType, "", dev.m_comment);
+													dev.m_name, dev.m_group, dev.FirmwareVersion, fType, "", dev.m_comment);
 				}
 				output.Flush();
 				output.Close();
@@ -2590,12 +2588,12 @@ namespace DeviceInstaller
 			}
 			return false;
 		}
-		private void OnStatus(object obj, StatusEventArgs e)
+		private void OnStatus(object sender, StatusEventArgs e)
 		{
 			// TaskManager raises this on its worker thread: the controls change on the UI thread.
 			if (InvokeRequired)
 			{
-				BeginInvoke(new StatusEventHandler(OnStatus), new object[] { obj, e });
+				BeginInvoke(new StatusEventHandler(OnStatus), new object[] { sender, e });
 				return;
 			}
 			if (e != null)
@@ -2624,12 +2622,12 @@ namespace DeviceInstaller
 			}
 		}
 			
-		private void OnProgress(object obj, ProgressEventArgs e)
+		private void OnProgress(object sender, ProgressEventArgs e)
 		{
 			// TaskManager raises this on its worker thread: the controls change on the UI thread.
 			if (InvokeRequired)
 			{
-				BeginInvoke(new ProgressEventHandler(OnProgress), new object[] { obj, e });
+				BeginInvoke(new ProgressEventHandler(OnProgress), new object[] { sender, e });
 				return;
 			}
 			// Maximum is set before Value, so a new step larger than the old maximum is not
@@ -2640,12 +2638,12 @@ namespace DeviceInstaller
 			progressBar2.Update();
 		}
 
-		private void OnComplete(object obj, TaskEventArgs e)
+		private void OnComplete(object sender, TaskEventArgs e)
 		{
 			// TaskManager raises this on its worker thread: the controls change on the UI thread.
 			if (InvokeRequired)
 			{
-				BeginInvoke(new TaskEventHandler(OnComplete), new object[] { obj, e });
+				BeginInvoke(new TaskEventHandler(OnComplete), new object[] { sender, e });
 				return;
 			}
 			// Display an error presented by a task
@@ -2658,8 +2656,8 @@ namespace DeviceInstaller
 			Type type = e.Task.GetType();
 			if (type == typeof(TaskSearch))
 			{
+				bool unassignedIP = false;
 				bool IPConflict = false;
-				bool IPUnassigned = false;
 				TaskSearch search = (TaskSearch)(e.Task);
 				if (search.SearchResults.Length > 0)
 				{
@@ -2680,17 +2678,17 @@ namespace DeviceInstaller
 						UpdateDevice(d, search.AddNew);
 						if (d.OnlineStatus == OnlineStatus.IPConflict)
 						{
-							IPUnassigned = true;
+							IPConflict = true;
 						}
 						
 						if (Util.IPToUInt32(d.Address) == 0)
 						{
-							IPConflict = true;
+							unassignedIP = true;
 						}
 					}
 
-					// Notify the user the the discovered devices has a problem
-					if (m_bMessageShown == false && (IPConflict || IPUnassigned))
+					// Notify the user the discovered devices has a problem
+					if (m_bMessageShown == false && (unassignedIP || IPConflict))
 					{
 						m_bMessageShown = true;
 						MessageBox.Show(this, "The devices marked in red either do not have their IP address assigned or their IP address is on a different subnet.\nTo set the IP address, select the device and click the \"Assign IP\" button.",
@@ -2741,44 +2739,44 @@ namespace DeviceInstaller
 			}
 			else if (type == typeof(TaskGetConfig))
 			{
-				TaskGetConfig get = (TaskGetConfig)(e.Task);
-				UpdateDevice(get.Device, false);
+				TaskGetConfig getTask = (TaskGetConfig)(e.Task);
+				UpdateDevice(getTask.Device, false);
 			}
 			else if (type == typeof(TaskSetConfig))
 			{
-				TaskSetConfig set = (TaskSetConfig)(e.Task);
+				TaskSetConfig setTask = (TaskSetConfig)(e.Task);
 				// The address is read before UpdateDevice runs. The test below needs the bits
 				// selected by 0x00070000 to be non-zero and every other bit zero. For example,
 				// 0x00010000 passes and 0x00010001 does not.
-				uint ipint = Util.IPToUInt32(set.Device.IPAddress);
-				UpdateDevice(set.Device, false);
+				uint ipint = Util.IPToUInt32(setTask.Device.IPAddress);
+				UpdateDevice(setTask.Device, false);
 
 				// Update the discovery if the address has changed
-				if (Util.IPToUInt32(set.Device.IPAddress) == 0 ||
+				if (Util.IPToUInt32(setTask.Device.IPAddress) == 0 ||
 					((((ipint & 0x00070000)>0) && ((ipint & 0xFFF8FFFF)==0))))
 				{
 					// Give some time to apply settings
 					TaskSearch search = new TaskSearch(m_finder, false);
 					m_worker.AddTask(search, 10);
 
-					// Don't ping if the search will be appended to a gordyian process
-					if (!IsGordianSetTask(set))
+					// Don't ping if the search will be appended to a Gordian process
+					if (!IsGordianSetTask(setTask))
 					{
-						bool assignable = set.Device.CanAssign;
+						bool assignable = setTask.Device.CanAssign;
 
 						// If the device is pingable, then do not delay reporting the new address
-						set.Device.CanAssign = true;
-						LaunchPingThread(set.Device, false);
-						set.Device.CanAssign = assignable;
+						setTask.Device.CanAssign = true;
+						LaunchPingThread(setTask.Device, false);
+						setTask.Device.CanAssign = assignable;
 					}
 				}
-				else if (!IsGordianSetTask(set))
+				else if (!IsGordianSetTask(setTask))
 				{
 					// Try pinging using a short delay
-					bool assignable = set.Device.CanAssign;
-					set.Device.CanAssign = true;
-					LaunchPingThread(set.Device, false);
-					set.Device.CanAssign = assignable;
+					bool assignable = setTask.Device.CanAssign;
+					setTask.Device.CanAssign = true;
+					LaunchPingThread(setTask.Device, false);
+					setTask.Device.CanAssign = assignable;
 				}
 			}
 			else if (type == typeof(TaskRecover))
@@ -2812,9 +2810,8 @@ namespace DeviceInstaller
 					(ipAddr & 0x000000FF)==0xA9)
 				{
 					// Look for rebooted device
-					int count = 1;
 					TaskSearch search = new TaskSearch(m_finder, false);
-					m_worker.AddTask(search, count);
+					m_worker.AddTask(search, 1);
 				}
 				else
 				{
@@ -2852,20 +2849,20 @@ namespace DeviceInstaller
 				// of a DHCP adapter
 			else if (type == typeof(TaskPrePing))
 			{
-				TaskPrePing pingT = (TaskPrePing)(e.Task);
+				TaskPrePing prePing = (TaskPrePing)(e.Task);
 				// The device is marked as being pinged and its current address is copied into
 				// IPAddress. The ping thread therefore targets the address it actually answers on,
 				// with Assign available but status items hidden.
-				pingT.Device.m_pingCount = 1;
-				pingT.Device.IPAddress = pingT.Device.Address;
-				pingT.Device.OnlineStatus = OnlineStatus.BadAddress;
-				UpdateToolAndMenu(pingT.Device, false, true);
-				UpdateDevice(pingT.Device, false);
+				prePing.Device.m_pingCount = 1;
+				prePing.Device.IPAddress = prePing.Device.Address;
+				prePing.Device.OnlineStatus = OnlineStatus.BadAddress;
+				UpdateToolAndMenu(prePing.Device, false, true);
+				UpdateDevice(prePing.Device, false);
 				
-				bool assignable = pingT.Device.CanAssign;
-				pingT.Device.CanAssign = true;
-				LaunchPingThread(pingT.Device, true);
-				pingT.Device.CanAssign = assignable;
+				bool assignable = prePing.Device.CanAssign;
+				prePing.Device.CanAssign = true;
+				LaunchPingThread(prePing.Device, true);
+				prePing.Device.CanAssign = assignable;
 			}
 			else if (type == typeof(TaskPing))
 			{
@@ -2875,7 +2872,7 @@ namespace DeviceInstaller
 			}
 		}
 
-		private void OnCancel(object obj, Lormerio.Platforms.CancelEventArgs e)
+		private void OnCancel(object sender, Lormerio.Platforms.CancelEventArgs e)
 		{
 			UpdateSelections();
 			UpdateListViewItems();
@@ -2889,12 +2886,11 @@ namespace DeviceInstaller
 			string strPort = m_frmRecover.comboBoxPort.SelectedItem.ToString();
 			// The port text must be three characters followed by a number. For example, "COM3"
 			// gives port 3.
-			string strPortNumber = strPort.Substring(3);
-			int port = Int16.Parse(strPortNumber);
+			int port = Int16.Parse(strPort.Substring(3));
 			Lormerio.IO.BaudRate baud = Lormerio.IO.BaudRate._115200;
 			StorageType storageType = StorageType.SerialFlash;
 			// Models 1 and 3 use 57600 baud, and the others 115200. Indexes 0 to 3 all select
-			// Flash; any other index keeps EEPROM.
+			// parallel flash; any other index keeps serial flash.
 			switch (m_frmRecover.comboBoxModel.SelectedIndex)
 			{
 				case 0:
@@ -3122,16 +3118,16 @@ namespace DeviceInstaller
 			System.Globalization.CultureInfo.CurrentUICulture.ClearCachedData();
 
 			System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
-			System.Globalization.CultureInfo culture2 = System.Globalization.CultureInfo.CurrentUICulture;
+			System.Globalization.CultureInfo uiCulture = System.Globalization.CultureInfo.CurrentUICulture;
 			MessageBox.Show(this, "CurrentCulture:\n   EnglishName\t= " + culture.EnglishName + 
 										"\n   Name\t\t= " + culture.Name + 
 										"\n   LCID\t\t= 0x" + culture.LCID.ToString("X4") +
 										"\n\nCurrentCulture.Parent:\n   EnglishName\t= " + culture.Parent.EnglishName + 
 										"\n   Name\t\t= " + culture.Parent.Name + 
 										"\n   LCID\t\t= 0x" + culture.Parent.LCID.ToString("X4") +
-										"\n\nCurrentUICulture:\n   EnglishName\t= " + culture2.EnglishName + 
-										"\n   Name\t\t= " + culture2.Name + 
-										"\n   LCID\t\t= 0x" + culture2.LCID.ToString("X4"), "Language Information");
+										"\n\nCurrentUICulture:\n   EnglishName\t= " + uiCulture.EnglishName + 
+										"\n   Name\t\t= " + uiCulture.Name + 
+										"\n   LCID\t\t= 0x" + uiCulture.LCID.ToString("X4"), "Language Information");
 		}
 	}
 }

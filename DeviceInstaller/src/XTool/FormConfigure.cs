@@ -104,7 +104,7 @@ namespace XTool
 					catch{}
 				}
 				labelHardware.Text = "Lormerio " + device.ProductType;
-				labelFirmware.Text = (device.FirmwareVersion).ToString();
+				labelFirmware.Text = device.FirmwareVersion.ToString();
 				textBoxName.Text = device.m_name;
 				textBoxGroup.Text = device.m_group;
 				textBoxComments.Text = device.m_comment;
@@ -152,7 +152,7 @@ namespace XTool
 			//Workaround for Windows Forms bug with Combo Boxes.
 			Timer timer = new Timer();
 			timer.Interval = 1000;
-			timer.Tick += new EventHandler(TimerOnModified6);
+			timer.Tick += new EventHandler(TimerOnModified);
 			timer.Start();
 			// Released with the dialog, which is not shown again.
 			Closed += delegate { timer.Dispose(); };
@@ -180,14 +180,14 @@ namespace XTool
 				if( typeof(CobOS.Device).IsInstanceOfType( m_devices[i] ) )
 				{
 					CobOS.Device device = (CobOS.Device)m_devices[i];
-					for( int port=0; port < device.Ports.Count; port++ )
+					for( int portIndex=0; portIndex < device.Ports.Count; portIndex++ )
 					{
-						CobOS.Port p = device.Ports[port];
+						CobOS.Port port = device.Ports[portIndex];
 
 						ListViewItem item = new ListViewItem();
-						item.Tag = p;
+						item.Tag = port;
 						item.ImageIndex = 0;
-						int n = port+1;
+						int n = portIndex+1;
 						// Port numbers restart at 1 for each device, so with several devices the
 						// device address is added to tell the rows apart.
 						if( m_devices.Length > 1 )
@@ -201,11 +201,11 @@ namespace XTool
 	
 						// A leading '_' is stripped from each enum name, so a name such as _9600
 						// is shown as 9600.
-						string baud = p.BaudRate.ToString().TrimStart( new Char[] {'_'} );
-						string databits = p.DataBits.ToString().TrimStart( new Char[] {'_'} );
-						string parity = p.Parity.ToString().TrimStart( new Char[] {'_'} );
-						string stopbits = p.StopBits.ToString().TrimStart( new Char[] {'_'} );
-						string flow = p.FlowControl.ToString().TrimStart( new Char[] {'_'} );
+						string baud = port.BaudRate.ToString().TrimStart( new Char[] {'_'} );
+						string databits = port.DataBits.ToString().TrimStart( new Char[] {'_'} );
+						string parity = port.Parity.ToString().TrimStart( new Char[] {'_'} );
+						string stopbits = port.StopBits.ToString().TrimStart( new Char[] {'_'} );
+						string flow = port.FlowControl.ToString().TrimStart( new Char[] {'_'} );
 						string settings = baud + ", " + databits + ", "+ parity + ", " + stopbits + ", " + flow;
 						item.SubItems.Add( settings );
 	    
@@ -856,8 +856,7 @@ namespace XTool
 				{
 					tasks[i] = new TaskSetConfig( m_devices[i], m_taskmgr );
 				}
-				TaskGroup mytask = new TaskGroup( "Configure", tasks );
-				m_taskmgr.AddTask(mytask);
+				m_taskmgr.AddTask(new TaskGroup( "Configure", tasks ));
 				m_modifiedDevice = false;
 			}
 		}
@@ -999,8 +998,8 @@ namespace XTool
 		//
 		//Here's how it works:
 		//1. Every 1000 ms a timer ticks
-		//2. If changes occurred, set 'dirty' to true and bring up the 'Apply' button.
-		private void TimerOnModified6(Object obj, System.EventArgs ea)
+		//2. If changes occurred, set m_modifiedDevice to true and bring up the 'Apply' button.
+		private void TimerOnModified(object sender, System.EventArgs e)
 		{
 			// The timer only ever enables Apply, and only for a single device whose
 			// m_collectionModified flag is set. It does nothing while Apply is already enabled.
@@ -1057,7 +1056,6 @@ namespace XTool
 
 		private void propertyGrid1_SelectedGridItemChanged(object sender, System.Windows.Forms.SelectedGridItemChangedEventArgs e)
 		{
-			GridItem item = propertyGrid1.SelectedGridItem;
 		}
 
 
